@@ -22,7 +22,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
             InitializeComponent();
 
             // Set up user folder in user profile.
-            Options.SetUserFolderByApp(Plugin.Plugin.ApplicationDataDirectory);
+            Options.SetUserFolderByApp(Quest.Toad.Plugin.Plugin.ApplicationDataDirectory);
 
             // The page edits the shared DB2 synchronization settings object directly, so grid
             // changes go into the options instance.
@@ -111,7 +111,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
                 // the error is reported.
                 Options.Cancel();
 
-                Plugin.Plugin.Exception( this, eXmiReader );
+                Quest.Toad.Plugin.Plugin.Exception( this, eXmiReader );
             }
 
             // This runs on both the success and the failure path.

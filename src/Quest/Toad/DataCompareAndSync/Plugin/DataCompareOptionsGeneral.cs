@@ -21,7 +21,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
         public DataCompareOptionsGeneral()
         {
             // Set up user folder in user profile.
-            Options.SetUserFolderByApp(Plugin.Plugin.ApplicationDataDirectory);
+            Options.SetUserFolderByApp(Quest.Toad.Plugin.Plugin.ApplicationDataDirectory);
 
             this.InitializeComponent();
 
@@ -74,7 +74,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
                 // the error is reported, so a half-applied save is not kept.
                 Options.Cancel();
 
-                Plugin.Plugin.Exception( this, eXmiReader );
+                Quest.Toad.Plugin.Plugin.Exception( this, eXmiReader );
             }
 
             // This runs on both the success and the failure path, so the shared options are

@@ -21,7 +21,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
         public DataCompareOptionsOracle()
         {
             // Set up user folder in user profile.
-            Options.SetUserFolderByApp(Plugin.Plugin.ApplicationDataDirectory);
+            Options.SetUserFolderByApp(Quest.Toad.Plugin.Plugin.ApplicationDataDirectory);
             this.InitializeComponent();
 
             // The page edits the shared Oracle synchronization settings object, so changes made in
@@ -70,7 +70,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
                 // the error is reported.
                 Options.Cancel();
 
-                Plugin.Plugin.Exception( this, eXmiReader);
+                Quest.Toad.Plugin.Plugin.Exception( this, eXmiReader);
             }
 
             // This runs on both the success and the failure path, so the shared options are

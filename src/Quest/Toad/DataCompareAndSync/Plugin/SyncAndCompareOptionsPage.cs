@@ -39,7 +39,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
             PropertyGrid.RestoreDefaultsLocation = new System.Drawing.Point(PropertyGrid.RestoreDefaultsLocation.X + 5, PropertyGrid.RestoreDefaultsLocation.Y);
 
             // Set up user folder in user profile.
-            Options.SetUserFolderByApp(Plugin.Plugin.ApplicationDataDirectory);
+            Options.SetUserFolderByApp(Quest.Toad.Plugin.Plugin.ApplicationDataDirectory);
 
             // Add the compare options.
             this.m_compareOptionsPropertyGridRowController = PropertyGrid.AddRowController<CompareOptionsPropertyGridRowController>();

@@ -1,0 +1,226 @@
+// Stand-in for the host program that loads the plug-in (its plug-in, settings, help, utility,
+// editor, object and connection interfaces): a plain stand-in so the plug-in's code runs.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using Quest.Toad.Util.Forms;
+
+namespace Quest.Toad.Plugin
+{
+    public static class Plugin
+    {
+        public static string ApplicationDataDirectory
+        {
+            get { throw new NotImplementedException(); }
+        }
+
+        public static void Exception(object sender, Exception ex)
+        {
+            throw new NotImplementedException();
+        }
+    }
+
+    public interface IAssemblyExtension
+    {
+        object GetIconsType();
+        ImageList GetImageList();
+    }
+}
+
+namespace Quest.Toad.Settings
+{
+    public interface IConfigControl
+    {
+        string Caption { get; set; }
+        void SaveConfig();
+        string GetToolTip(Control control);
+    }
+}
+
+namespace Quest.Toad.Help
+{
+    public interface IHelpContext
+    {
+        bool InvokeContextHelp();
+        string HelpContext();
+        string HelpFile();
+    }
+}
+
+namespace Quest.Toad.Util
+{
+    public class GlobalSettings
+    {
+        public string FileOpenDirectory { get; set; }
+    }
+
+    public static class Global
+    {
+        public static GlobalSettings Settings { get; } = new GlobalSettings();
+        public static List<string> LicensedProviders { get; } = new List<string>();
+
+        public static ImageList ImageList
+        {
+            get { throw new NotImplementedException(); }
+        }
+
+        public static string GetString(Type type, string format, params object[] args)
+        {
+            throw new NotImplementedException();
+        }
+    }
+
+    public class MRUList
+    {
+        public void Add(string item) { throw new NotImplementedException(); }
+        public object[] ToArray() { throw new NotImplementedException(); }
+    }
+
+    public static class GraphicsUtils
+    {
+        public static void AssignWindowColor(Control control) { throw new NotImplementedException(); }
+    }
+}
+
+namespace Quest.Toad.Util.Forms
+{
+    public class HelpTopicProvider
+    {
+        public void SetHelpFile(Control control, string file) { throw new NotImplementedException(); }
+        public void SetHelpTopic(Control control, string topic) { throw new NotImplementedException(); }
+    }
+}
+
+namespace Quest.Toad.Controls
+{
+    public class BaseUserControl : XtraUserControl
+    {
+        protected HelpTopicProvider helpTopicProvider = new HelpTopicProvider();
+    }
+}
+
+namespace Quest.Toad.Processing
+{
+    public interface IBackgroundTaskExtended
+    {
+        object Sender { get; set; }
+        bool DisposeOnFinished { get; }
+        string Description { get; }
+        bool CanCancel { get; }
+        int TotalSteps { get; }
+        bool Processing { get; set; }
+        int FinishedSteps { get; }
+        void Cancel();
+        bool CanClicked { get; }
+        void TaskClicked();
+        bool Visible { get; }
+        string FileName { get; }
+    }
+}
+
+namespace Quest.Toad.Exceptions
+{
+    public class InformationException : Exception
+    {
+        public InformationException(Icon icon, string message, Exception inner) : base(message, inner) { Icon = icon; }
+        public Icon Icon { get; }
+    }
+}
+
+namespace Quest.Toad.Gui.Confirmations
+{
+    public static class ConfirmationForm
+    {
+        public static DialogResult Show(Icon icon, string message) { throw new NotImplementedException(); }
+    }
+}
+
+namespace Quest.Toad.Editor
+{
+    public class CommandResult
+    {
+        public object Result { get; set; }
+    }
+
+    public static class ToadEditorFormat
+    {
+        public static void OpenFile(object editor, object owner, string fileName, out List<CommandResult> results,
+            out string sql, out string commandTerminator, object options)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}
+
+namespace Quest.Toad.Trl
+{
+    public class TrlParser
+    {
+        public string Type { get; set; }
+    }
+
+    public interface ITrl
+    {
+        string Name { get; }
+        string Description { get; }
+        TrlParser Parser { get; }
+    }
+
+    public class TrlCollection : List<ITrl> { }
+
+    public interface ITrlList
+    {
+        TrlCollection GetTrls();
+    }
+
+    public interface ITrlColumn
+    {
+        bool AllowNulls { get; }
+        bool PrimaryKey { get; }
+    }
+
+    public interface ITrlColumnList
+    {
+        TrlCollection GetColumnTrls();
+    }
+
+    public class DataTabShowTrl : ITrl
+    {
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public TrlParser Parser { get; } = new TrlParser();
+        public Quest.Toad.Db.ToadConnection Connection { get; set; }
+        public int ReadRows { get; set; }
+        public Quest.Toad.Db.ToadDataAdapter CreateAdapter(IDbConnection connection) { throw new NotImplementedException(); }
+    }
+
+    /// <summary>The table object that the host's object explorer hands over.</summary>
+    public class TableTrl : ITrl, ITrlList, ITrlColumnList
+    {
+        public TableTrl(Quest.Toad.Db.ToadConnection connection, string table) { throw new NotImplementedException(); }
+        public string Name { get; }
+        public string Description { get; }
+        public TrlParser Parser { get; } = new TrlParser();
+        public TrlCollection GetTrls() { throw new NotImplementedException(); }
+        public TrlCollection GetColumnTrls() { throw new NotImplementedException(); }
+    }
+}
+
+namespace Quest.Toad.Db
+{
+    public class ToadConnection
+    {
+        public IDbConnection Db() { throw new NotImplementedException(); }
+        public void Release(IDbConnection connection) { throw new NotImplementedException(); }
+    }
+
+    public class ToadDataAdapter
+    {
+        public object Tag { get; set; }
+        public ToadConnection Connection { get; set; }
+        public event EventHandler Done;
+    }
+}
