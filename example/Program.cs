@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Quest.Toad.DataCompareAndSync.Plugin;
 using Quest.Toad.Plugin;
+using Quest.Toad.Settings;
 
 namespace Example
 {
@@ -16,8 +17,10 @@ namespace Example
             {
                 case "images":
                     return Images();
+                case "options":
+                    return ShowOptions();
                 default:
-                    Console.Error.WriteLine("usage: Example.exe images");
+                    Console.Error.WriteLine("usage: Example.exe images | options");
                     return 2;
             }
         }
@@ -32,6 +35,42 @@ namespace Example
             {
                 var image = images.Images[icon.Value];
                 Console.WriteLine("{0} {1} {2}x{3}", icon.Key, icon.Value, image.Width, image.Height);
+            }
+            return 0;
+        }
+
+        // The host's Options dialog: one tab per option page; OK saves every page, the sync and
+        // compare page first, since only the pages after it write the settings file.
+        private static int ShowOptions()
+        {
+            var pages = new List<Control>
+            {
+                new SyncAndCompareOptionsPage(), new DataCompareOptionsGeneral(), new DataCompareOptionsOracle(),
+                new DataCompareOptionsMSSQL(), new DataCompareOptionsDB2()
+            };
+            string[] captions = { "Sync and Compare", "General", "Oracle", "SQL Server", "DB2" };
+            var tabs = new TabControl { Dock = DockStyle.Fill };
+            for (int i = 0; i < pages.Count; i++)
+            {
+                ((IConfigControl)pages[i]).Caption = captions[i];
+                pages[i].Dock = DockStyle.Fill;
+                var tab = new TabPage(captions[i]);
+                tab.Controls.Add(pages[i]);
+                tabs.TabPages.Add(tab);
+            }
+            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Right };
+            var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
+            var buttons = new Panel { Dock = DockStyle.Bottom, Height = 30 };
+            buttons.Controls.AddRange(new Control[] { ok, cancel });
+            var dialog = new Form { Text = "Options", Size = new System.Drawing.Size(600, 450), AcceptButton = ok, CancelButton = cancel };
+            dialog.Controls.Add(tabs);
+            dialog.Controls.Add(buttons);
+            if (dialog.ShowDialog() == DialogResult.OK)
+            {
+                foreach (IConfigControl page in pages)
+                {
+                    page.SaveConfig();
+                }
             }
             return 0;
         }

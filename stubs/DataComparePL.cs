@@ -2,6 +2,7 @@
 // replacement with only the members the plug-in calls.
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Text;
 using Quest.DataCompare.PL.DataCompareOptions;
@@ -30,11 +31,14 @@ namespace Quest.DataCompare.PL.DataCompareOptions
         public int NStatements { get; set; }
         public RowsScriptType ExtractionType { get; set; }
         public int ExtractionNumber { get; set; }
+        [Browsable(false)]
         public string ScriptFilename { get; set; }
     }
 
     public class ComparisionOptions
     {
+        [Description("Compare text values without regard to case.")]
+        public bool IgnoreCase { get; set; }
     }
 }
 
@@ -42,6 +46,8 @@ namespace Quest.DataCompare.PL.CommonThings
 {
     public class CompareTypesOptions
     {
+        [Description("Compare text values without their trailing spaces.")]
+        public bool TrimTrailingSpaces { get; set; }
     }
 }
 

@@ -1,5 +1,5 @@
-// Stand-in for the data compare engine's UI layer (the maker's library): options, option pages,
-// the compare view and its logic, with only the members the plug-in calls.
+// Stand-in for the data compare engine's UI layer (the maker's library): the compare view and
+// its logic, with only the members the plug-in calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,16 +7,10 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraReports.UI;
 using Quest.DataCompare.PL;
-using Quest.DataCompare.PL.CommonThings;
-using Quest.DataCompare.PL.DataCompareOptions;
-using Quest.DataCompare.PL.Enumerators;
 using Quest.DataCompare.PL.Progress;
 using Quest.DataCompare.UI.EventArgsDescendants;
 using Quest.DataCompare.UI.GeneralUI;
-using Quest.DataCompare.UI.GeneralUI.Base;
 using Quest.DataCompare.UI.GeneralUI.Progress;
-using Quest.DataCompare.UI.OptionPages.Controls.PropertyGrid;
-using Quest.Toad.Settings;
 
 namespace Quest.DataCompare.UI.GeneralUI
 {
@@ -39,16 +33,6 @@ namespace Quest.DataCompare.UI.GeneralUI.Progress
     }
 }
 
-namespace Quest.DataCompare.UI.GeneralUI.Base
-{
-    public class BaseOptionPage : UserControl
-    {
-        public bool Changed { get; protected set; }
-        public virtual void OptionsLoad() { throw new NotImplementedException(); }
-        public virtual void OptionsSave() { throw new NotImplementedException(); }
-    }
-}
-
 namespace Quest.DataCompare.UI.EventArgsDescendants
 {
     public class RefreshRootNodeArgs : EventArgs
@@ -68,73 +52,6 @@ namespace Quest.DataCompare.UI.Properties
     }
 }
 
-namespace Quest.DataCompare.UI.OptionPages
-{
-    public class SynchOptionPage : BaseOptionPage
-    {
-        public SynchOptions SynchronizeOptions { get; set; }
-    }
-
-    public class OptionPageDB2 : SynchOptionPage { }
-    public class OptionPageOracle : SynchOptionPage { }
-    public class OptionPageMSSQL : SynchOptionPage { }
-
-    public class GeneralPage : BaseOptionPage
-    {
-        public GeneralPage(OptionsEventArgs args) { throw new NotImplementedException(); }
-    }
-}
-
-namespace Quest.DataCompare.UI.OptionPages.Controls.PropertyGrid
-{
-    public class PropertyGridBehaviourHolder
-    {
-        public virtual int PanelHeigth { get; set; }
-        public virtual int RowHeaderWidth { get; set; }
-    }
-
-    public class PropertyGridRowController
-    {
-        public event EventHandler RestoreDefaultsClicked;
-    }
-
-    public class CompareOptionsPropertyGridRowController : PropertyGridRowController
-    {
-        public ComparisionOptions CompareOptions { get; set; }
-        public CompareTypesOptions TypesCompareOptions { get; set; }
-    }
-
-    public class SynchOptionsPropertyGridRowController : PropertyGridRowController
-    {
-        public SynchOptions Options { get; set; }
-        public void SetRowParameters(ServerType serverType) { throw new NotImplementedException(); }
-    }
-
-    public class OptionsPropertyGridControl : UserControl
-    {
-        public Point RestoreDefaultsLocation
-        {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
-        }
-
-        public T AddRowController<T>() where T : PropertyGridRowController, new() { throw new NotImplementedException(); }
-    }
-}
-
-namespace Quest.DataCompare.UI.OptionPages.GeneralOptions
-{
-    public abstract class BaseGeneralOptionsPage : UserControl, IConfigControl
-    {
-        protected OptionsPropertyGridControl PropertyGrid { get; } = new OptionsPropertyGridControl();
-        protected abstract PropertyGridBehaviourHolder BehaviourHolder { get; }
-        public virtual string Caption { get; set; }
-        public virtual void SaveConfig() { throw new NotImplementedException(); }
-        public virtual bool InvokeContextHelp() { throw new NotImplementedException(); }
-        public string GetToolTip(Control control) { throw new NotImplementedException(); }
-    }
-}
-
 namespace Quest.DataCompare.UI.ComparisonWizard
 {
     public class FormChooseColumns : Form
@@ -148,27 +65,6 @@ namespace Quest.DataCompare.UI.ComparisonWizard
 
 namespace Quest.DataCompare.UI
 {
-    public class Options
-    {
-        public static string UserFolder { get; private set; }
-        public static Options Instance { get { throw new NotImplementedException(); } }
-        public static string HelpFileName { get { throw new NotImplementedException(); } }
-        public static void SetUserFolderByApp(string folder) { throw new NotImplementedException(); }
-        public static void Cancel() { throw new NotImplementedException(); }
-        public static void RaiseOptionsChangedNotify(object sender, OptionsEventArgs args) { throw new NotImplementedException(); }
-
-        public string TempFolder { get; set; }
-        public SynchOptions SynchSettingsMSSQL { get; set; }
-        public SynchOptions SynchSettingsOracle { get; set; }
-        public SynchOptions SynchSettingsDB2 { get; set; }
-        public SynchOptions SynchSettingsMySQL { get; set; }
-        public SynchOptions SynchSettingsLocalStorage { get; set; }
-        public SynchOptions SynchSettingsSybaseAse { get; set; }
-        public ComparisionOptions CompareSettings { get; set; }
-        public CompareTypesOptions TypesCompareOptions { get; set; }
-        public void Save() { throw new NotImplementedException(); }
-    }
-
     public class PrintCore
     {
     }

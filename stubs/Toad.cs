@@ -4,22 +4,25 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Quest.Toad.Util.Forms;
 
 namespace Quest.Toad.Plugin
 {
+    using Quest.Toad.Gui.Confirmations;
+
     public static class Plugin
     {
         public static string ApplicationDataDirectory
         {
-            get { throw new NotImplementedException(); }
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "DataCompareAndSync"); }
         }
 
         public static void Exception(object sender, Exception ex)
         {
-            throw new NotImplementedException();
+            ConfirmationForm.Show(SystemIcons.Error, ex.Message);
         }
     }
 
@@ -132,9 +135,30 @@ namespace Quest.Toad.Exceptions
 
 namespace Quest.Toad.Gui.Confirmations
 {
-    public static class ConfirmationForm
+    /// <summary>The host's message box: an icon, a message and an OK button.</summary>
+    public class ConfirmationForm : Form
     {
-        public static DialogResult Show(Icon icon, string message) { throw new NotImplementedException(); }
+        private ConfirmationForm(Icon icon, string message)
+        {
+            var text = new Label { Text = message, AutoSize = true, MaximumSize = new Size(500, 0), Location = new Point(60, 15) };
+            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+            Controls.Add(new PictureBox { Image = icon.ToBitmap(), Location = new Point(15, 15), Size = icon.Size });
+            Controls.Add(text);
+            Controls.Add(ok);
+            AcceptButton = ok;
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterParent;
+            ClientSize = new Size(Math.Max(text.PreferredWidth + 80, 250), text.PreferredHeight + 70);
+            ok.Location = new Point(ClientSize.Width - ok.Width - 10, ClientSize.Height - ok.Height - 10);
+        }
+
+        public static DialogResult Show(Icon icon, string message)
+        {
+            using (var form = new ConfirmationForm(icon, message))
+            {
+                return form.ShowDialog();
+            }
+        }
     }
 }
 
