@@ -1,10 +1,16 @@
 // Does the host program's part: creates the plug-in's classes and sets them going.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
+using Quest.FastData;
 using Quest.Toad.DataCompareAndSync.Plugin;
+using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Plugin;
 using Quest.Toad.Settings;
+using Quest.Toad.Util;
 
 namespace Example
 {
@@ -19,8 +25,10 @@ namespace Example
                     return Images();
                 case "options":
                     return ShowOptions();
+                case "diff":
+                    return Diff(args.Skip(1));
                 default:
-                    Console.Error.WriteLine("usage: Example.exe images | options");
+                    Console.Error.WriteLine("usage: Example.exe images | options | diff [fileA] [fileB]");
                     return 2;
             }
         }
@@ -62,7 +70,7 @@ namespace Example
             var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
             var buttons = new Panel { Dock = DockStyle.Bottom, Height = 30 };
             buttons.Controls.AddRange(new Control[] { ok, cancel });
-            var dialog = new Form { Text = "Options", Size = new System.Drawing.Size(600, 450), AcceptButton = ok, CancelButton = cancel };
+            var dialog = new Form { Text = "Options", Size = new Size(600, 450), AcceptButton = ok, CancelButton = cancel };
             dialog.Controls.Add(tabs);
             dialog.Controls.Add(buttons);
             if (dialog.ShowDialog() == DialogResult.OK)
@@ -73,6 +81,43 @@ namespace Example
                 }
             }
             return 0;
+        }
+
+        // The given files are in the recent-files list, the first one on top, to be picked in the
+        // combo boxes; errors that reach the host are shown to the user.
+        private static int Diff(IEnumerable<string> files)
+        {
+            Application.ThreadException += (sender, e) => ConfirmationForm.Show(SystemIcons.Error, e.Exception.Message);
+            var recent = new MRUList();
+            foreach (string file in files.Reverse())
+            {
+                recent.Add(Path.GetFullPath(file));
+            }
+            Application.Run(DiffWindow(recent, null, null));
+            return 0;
+        }
+
+        // A window like the host's: the viewer, a status bar with its items and a Print preview button.
+        private static Form DiffWindow(MRUList recent, FastTable table, string description)
+        {
+            var viewer = new DiffViewer { Dock = DockStyle.Fill };
+            var print = new ToolStripButton("Print preview");
+            print.Click += (sender, e) => viewer.Print(true);
+            var toolbar = new ToolStrip();
+            toolbar.Items.Add(print);
+            var status = new StatusStrip();
+            status.Items.AddRange(viewer.StatusBarItems);
+            var window = new Form { Text = "Data Diff Viewer", Size = new Size(900, 600) };
+            window.Controls.Add(viewer);
+            window.Controls.Add(toolbar);
+            window.Controls.Add(status);
+            EventHandler enablePrint = (sender, e) => print.Enabled = viewer.CanPrint;
+            Application.Idle += enablePrint;
+            window.FormClosed += (sender, e) => Application.Idle -= enablePrint;
+            viewer.SetRecentFilesList(recent);
+            viewer.SetOpenInNewDiffViewerHandler((newTable, newDescription) => DiffWindow(recent, newTable, newDescription).Show());
+            viewer.AddTable(table, description);
+            return window;
         }
     }
 }

@@ -3,11 +3,16 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Threading;
 using Quest.DataCompare.PL.DataCompareOptions;
 using Quest.DataCompare.PL.Enumerators;
 using Quest.DataCompare.PL.Progress;
+using Quest.DataCompare.UI;
 
 namespace Quest.DataCompare.PL.Enumerators
 {
@@ -90,48 +95,214 @@ namespace Quest.DataCompare.PL
 
     public class ServerConnection
     {
-        public void SetConnectionOptions(ConnectParams connectParams) { throw new NotImplementedException(); }
+        internal ConnectParams Params = new ConnectParams();
+
+        public void SetConnectionOptions(ConnectParams connectParams)
+        {
+            Params = connectParams;
+        }
+
         public void Disconnect() { throw new NotImplementedException(); }
     }
 
+    /// <summary>One side of a compare: its connection, its tables and their rows.</summary>
     public class DataCompareServer
     {
+        internal DataCompareServer(ServerType serverType)
+        {
+            ServerType = serverType;
+        }
+
+        public ServerType ServerType { get; }
         public ServerConnection Connection { get; } = new ServerConnection();
+
+        /// <summary>For TableDataCompareView: the table, the event set once its rows are in, and its result.</summary>
         public object[] ExtraParameters { get; set; }
+
+        internal List<DatabaseObject> Objects = new List<DatabaseObject>();
+
+        /// <summary>Reads the tables and their columns.</summary>
+        internal void RefreshSchema()
+        {
+            if (ServerType != ServerType.TableDataCompareView)
+            {
+                throw new NotImplementedException();
+            }
+            Objects = new List<DatabaseObject> { DatabaseObject.FromTable((DataTable)ExtraParameters[0]) };
+        }
+
+        /// <summary>Reads the rows of a table; a database applies the filter and the row limit (-1: none).</summary>
+        internal DataTable ReadRows(DatabaseObject table, string filter, int rowLimit)
+        {
+            if (ServerType != ServerType.TableDataCompareView)
+            {
+                throw new NotImplementedException();
+            }
+            (ExtraParameters[1] as WaitHandle)?.WaitOne();
+            return table.Table;
+        }
+
+        public override string ToString()
+        {
+            return string.IsNullOrWhiteSpace(Connection.Params.CurrentDB) ? Connection.Params.DBAlias : Connection.Params.CurrentDB;
+        }
+    }
+
+    public class DatabaseColumn
+    {
+        public string Name { get; set; }
+        public bool IsKey { get; set; }
+        public bool IsIdentity { get; set; }
     }
 
     public class DatabaseObject
     {
+        internal DataTable Table;
+
         public string OwnerName { get; set; }
         public string Name { get; set; }
+        public List<DatabaseColumn> Columns { get; } = new List<DatabaseColumn>();
+
+        /// <summary>An in-memory table; its key is DataTable.PrimaryKey or the columns marked IsPrimaryKey.</summary>
+        internal static DatabaseObject FromTable(DataTable table)
+        {
+            var result = new DatabaseObject { Name = table.TableName, Table = table };
+            foreach (DataColumn column in table.Columns)
+            {
+                bool key = Array.IndexOf(table.PrimaryKey, column) >= 0 || true.Equals(column.ExtendedProperties["IsPrimaryKey"]);
+                result.Columns.Add(new DatabaseColumn { Name = column.ColumnName, IsKey = key, IsIdentity = column.AutoIncrement });
+            }
+            return result;
+        }
+    }
+
+    public class ColumnPair
+    {
+        public DatabaseColumn Source { get; set; }
+        public DatabaseColumn Target { get; set; }
+        public bool IsKey { get; set; }
     }
 
     public class ObjectWithColumnsPair
     {
         public DatabaseObject Source { get; set; }
         public DatabaseObject Target { get; set; }
-        public void AutoMapColumns() { throw new NotImplementedException(); }
+        public List<ColumnPair> Columns { get; } = new List<ColumnPair>();
+
+        /// <summary>Maps the columns of the same name; a key column on either side is a key.</summary>
+        public void AutoMapColumns()
+        {
+            Columns.Clear();
+            foreach (DatabaseColumn column in Source.Columns)
+            {
+                DatabaseColumn target = Target.Columns.Find(c => string.Equals(c.Name, column.Name, StringComparison.OrdinalIgnoreCase));
+                if (target != null)
+                {
+                    Columns.Add(new ColumnPair { Source = column, Target = target, IsKey = column.IsKey || target.IsKey });
+                }
+            }
+        }
     }
 
-    public class DataRowSet
+    public class DiffRow
     {
-        public void CheckAll(bool check) { throw new NotImplementedException(); }
+        public DataRow Source { get; set; }
+        public DataRow Target { get; set; }
+        public bool Checked { get; set; }
     }
 
+    public class DataRowSet : List<DiffRow>
+    {
+        public void CheckAll(bool check)
+        {
+            ForEach(row => row.Checked = check);
+        }
+    }
+
+    /// <summary>The rows of a compare: only in the source, different, only in the target, equal.</summary>
     public class DataDiff
     {
         public DataRowSet Source { get; } = new DataRowSet();
+        public DataRowSet Different { get; } = new DataRowSet();
+        public DataRowSet Target { get; } = new DataRowSet();
+        public DataRowSet Equal { get; } = new DataRowSet();
     }
 
     public class TAPairObjectWithColumns : ObjectWithColumnsPair
     {
         public string CustomFilterTarget { get; set; }
-        public bool NeedCompare { get; set; }
-        public DataDiff DataDiff { get; set; }
+        public bool NeedCompare { get; set; } = true;
+        public DataDiff DataDiff { get; private set; }
+
+        /// <summary>
+        /// Reads both sides' rows, matches them on the key columns (on every mapped column when
+        /// none is a key) and sorts them into the four sets.
+        /// </summary>
+        internal WizardResults Compare(DataCompareProject project, int rowLimit)
+        {
+            DataTable source = project.SourceServer.ReadRows(Source, null, rowLimit);
+            DataTable target = project.TargetServer.ReadRows(Target, CustomFilterTarget, rowLimit);
+            List<ColumnPair> keys = Columns.FindAll(c => c.IsKey);
+            keys = keys.Count > 0 ? keys : Columns;
+            var pending = target.Rows.Cast<DataRow>().GroupBy(row => Key(row, keys, false))
+                .ToDictionary(rows => rows.Key, rows => new Queue<DataRow>(rows));
+            DataDiff = new DataDiff();
+            foreach (DataRow row in source.Rows)
+            {
+                if (pending.TryGetValue(Key(row, keys, true), out Queue<DataRow> matches) && matches.Count > 0)
+                {
+                    var match = new DiffRow { Source = row, Target = matches.Dequeue() };
+                    (Key(row, Columns, true) == Key(match.Target, Columns, false) ? DataDiff.Equal : DataDiff.Different).Add(match);
+                }
+                else
+                {
+                    DataDiff.Source.Add(new DiffRow { Source = row });
+                }
+            }
+            DataDiff.Target.AddRange(pending.Values.SelectMany(rows => rows).Select(row => new DiffRow { Target = row }));
+            return new WizardResults
+            {
+                SourceName = Source.Name, TargetName = Target.Name, SourceOnly = DataDiff.Source.Count,
+                Different = DataDiff.Different.Count, TargetOnly = DataDiff.Target.Count, Equal = DataDiff.Equal.Count
+            };
+        }
+
+        private static string Key(DataRow row, List<ColumnPair> columns, bool source)
+        {
+            return string.Join("\u0001", columns.Select(c => Normalize(row[(source ? c.Source : c.Target).Name])));
+        }
+
+        /// <summary>A value as it is compared: numbers by value, text under the compare options.</summary>
+        internal static string Normalize(object value)
+        {
+            Options options = Options.Instance;
+            switch (value)
+            {
+                case null:
+                case DBNull _:
+                    return "\u0000";
+                case string text:
+                    text = options.TypesCompareOptions.TrimTrailingSpaces ? text.TrimEnd(' ') : text;
+                    return options.CompareSettings.IgnoreCase ? text.ToUpperInvariant() : text;
+                case float _:
+                case double _:
+                    return Convert.ToDouble(value).ToString("R", CultureInfo.InvariantCulture);
+                case DateTime time:
+                    return time.ToString("o");
+                case byte[] bytes:
+                    return Convert.ToBase64String(bytes);
+                case IConvertible number when Type.GetTypeCode(value.GetType()) >= TypeCode.SByte && Type.GetTypeCode(value.GetType()) <= TypeCode.Decimal:
+                    return number.ToDecimal(CultureInfo.InvariantCulture).ToString("0.############################", CultureInfo.InvariantCulture);
+                default:
+                    return Convert.ToString(value, CultureInfo.InvariantCulture);
+            }
+        }
     }
 
     public class WizardResults
     {
+        public string SourceName { get; set; }
+        public string TargetName { get; set; }
         public int SourceOnly { get; set; }
         public int Different { get; set; }
         public int TargetOnly { get; set; }
@@ -147,9 +318,30 @@ namespace Quest.DataCompare.PL
 
     public class PLFasade
     {
-        public List<ObjectWithColumnsPair> ObjectPairsList { get; } = new List<ObjectWithColumnsPair>();
-        public List<DatabaseObject> TargetObjectsList { get; } = new List<DatabaseObject>();
-        public void CreateObjectPairs() { throw new NotImplementedException(); }
+        private readonly DataCompareProject m_project;
+
+        internal PLFasade(DataCompareProject project)
+        {
+            m_project = project;
+        }
+
+        public List<TAPairObjectWithColumns> ObjectPairsList { get; } = new List<TAPairObjectWithColumns>();
+
+        public List<DatabaseObject> TargetObjectsList
+        {
+            get { return m_project.TargetServer.Objects; }
+        }
+
+        /// <summary>Pairs each source table with the target table of the same name, if there is one.</summary>
+        public void CreateObjectPairs()
+        {
+            ObjectPairsList.Clear();
+            foreach (DatabaseObject source in m_project.SourceServer.Objects)
+            {
+                DatabaseObject target = TargetObjectsList.Find(t => string.Equals(t.Name, source.Name, StringComparison.OrdinalIgnoreCase));
+                ObjectPairsList.Add(new TAPairObjectWithColumns { Source = source, Target = target });
+            }
+        }
     }
 
     public class Wrapper
@@ -168,17 +360,37 @@ namespace Quest.DataCompare.PL
     public class DataCompareProject
     {
         public DataCompareProject(NewITAPLRootHandler rootHandler, NewConnectHandler connectHandler) { throw new NotImplementedException(); }
-        public DataCompareProject(ServerType source, ServerType target) { throw new NotImplementedException(); }
-        public DataCompareProject(NewITAPLRootHandler rootHandler, ServerType source, ServerType target) { throw new NotImplementedException(); }
-        public DataCompareProject(DataCompareProject other) { throw new NotImplementedException(); }
 
-        public DataCompareServer SourceServer { get; set; }
-        public DataCompareServer TargetServer { get; set; }
+        public DataCompareProject(ServerType source, ServerType target)
+        {
+            SourceServer = new DataCompareServer(source);
+            TargetServer = new DataCompareServer(target);
+            PLFasade = new PLFasade(this);
+        }
+
+        public DataCompareProject(NewITAPLRootHandler rootHandler, ServerType source, ServerType target) : this(source, target)
+        {
+        }
+
+        /// <summary>A copy on the same servers, with the same table pairs.</summary>
+        public DataCompareProject(DataCompareProject other) : this(other.SourceServer.ServerType, other.TargetServer.ServerType)
+        {
+            SourceServer = other.SourceServer;
+            TargetServer = other.TargetServer;
+            TablesList.AddRange(other.TablesList.Select(p => new TAPairObjectWithColumns { Source = p.Source, Target = p.Target, CustomFilterTarget = p.CustomFilterTarget }));
+        }
+
+        public DataCompareServer SourceServer { get; private set; }
+        public DataCompareServer TargetServer { get; private set; }
         public List<WizardResults> ResultsList { get; set; }
         public Guid SessionID { get; } = Guid.NewGuid();
-        public PLFasade PLFasade { get; set; }
-        public Wrapper Wrapper { get; set; }
-        public List<TAPairObjectWithColumns> TablesList { get; set; }
+        public PLFasade PLFasade { get; }
+        public Wrapper Wrapper { get; } = new Wrapper();
+
+        public List<TAPairObjectWithColumns> TablesList
+        {
+            get { return PLFasade.ObjectPairsList; }
+        }
 
         public void Load(string path) { throw new NotImplementedException(); }
     }

@@ -47,8 +47,8 @@ namespace Quest.DataCompare.UI.Properties
 {
     public static class Resources
     {
-        public static Image Info48x48 { get { throw new NotImplementedException(); } }
-        public static Image SelectTarget { get { throw new NotImplementedException(); } }
+        public static Image Info48x48 { get; } = new Bitmap(48, 48);
+        public static Image SelectTarget { get; } = new Bitmap(48, 48);
     }
 }
 
@@ -56,9 +56,29 @@ namespace Quest.DataCompare.UI.ComparisonWizard
 {
     public class FormChooseColumns : Form
     {
+        /// <summary>Lists the pair's mapped columns, its key columns checked; OK makes the checked ones the key.</summary>
         public FormChooseColumns(ObjectWithColumnsPair pair, Parameters parameters, DataCompareProject project)
         {
-            throw new NotImplementedException();
+            Text = "Key columns: " + pair.Source.Name + " - " + pair.Target.Name;
+            var columns = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true };
+            foreach (ColumnPair column in pair.Columns)
+            {
+                string name = column.Source.Name == column.Target.Name ? column.Source.Name : column.Source.Name + " = " + column.Target.Name;
+                columns.Items.Add(name, column.IsKey);
+            }
+            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+            var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
+            ok.Click += (sender, e) =>
+            {
+                for (int i = 0; i < pair.Columns.Count; i++)
+                {
+                    pair.Columns[i].IsKey = columns.GetItemChecked(i);
+                }
+            };
+            Controls.AddRange(new Control[] { columns, ok, cancel });
+            AcceptButton = ok;
+            CancelButton = cancel;
+            Size = new Size(350, 350);
         }
     }
 }
@@ -97,16 +117,22 @@ namespace Quest.DataCompare.UI
 
     public class Parameters
     {
-        public Parameters(object owner, ParametersEventArgs args, object parent) { throw new NotImplementedException(); }
+        public Parameters(object owner, ParametersEventArgs args, object parent)
+        {
+        }
 
         public DataCompareProject Project { get; set; }
         public bool IsProjectModified { get; set; }
         public ProgressWCancel ProgressInDialog { get; set; }
         public ParametersState State { get; } = new ParametersState();
-        public WizardLogics WizardLogics { get; set; }
-        public UIController UIController { get; set; }
+        public WizardLogics WizardLogics { get; } = new WizardLogics();
+        public UIController UIController { get; } = new UIController();
         public event EventHandler<WizardEventExArgs> StateChanged;
-        public void RaiseRefreshStates() { throw new NotImplementedException(); }
+
+        public void RaiseRefreshStates()
+        {
+            StateChanged?.Invoke(this, new WizardEventExArgs());
+        }
     }
 
     public class WizardLogics
@@ -114,19 +140,41 @@ namespace Quest.DataCompare.UI
         public void CheckConnections(DataCompareProject project) { throw new NotImplementedException(); }
         public void RefreshRootNode(RefreshRootNodeArgs args) { throw new NotImplementedException(); }
         public void RefreshTableList(Parameters parameters, DataCompareProject project) { throw new NotImplementedException(); }
-        public void FillResultGrid(object sender, FillResultGridExArgs args, Parameters parameters, ArrayList tableFilter) { throw new NotImplementedException(); }
+        public void FillResultGrid(object sender, FillResultGridExArgs args, Parameters parameters, ArrayList tableFilter)
+        {
+            FillResultGrid(sender, args, parameters, tableFilter, false, -1);
+        }
 
+        /// <summary>Compares each pair that needs it, reading at most rowLimit rows a side unless it is -1.</summary>
         public void FillResultGrid(object sender, FillResultGridExArgs args, Parameters parameters, ArrayList tableFilter,
             bool a, int rowLimit)
         {
-            throw new NotImplementedException();
+            var results = new List<WizardResults>();
+            foreach (TAPairObjectWithColumns pair in args.Project.TablesList)
+            {
+                if (pair.NeedCompare)
+                {
+                    results.Add(pair.Compare(args.Project, rowLimit));
+                }
+            }
+            args.Project.ResultsList = results;
         }
     }
 
     public class UIController
     {
-        public void RefreshSchema(DataCompareProject project) { throw new NotImplementedException(); }
-        public void RefreshObjectPairs(Parameters parameters, DataCompareProject project) { throw new NotImplementedException(); }
+        /// <summary>Reads both sides' tables and columns.</summary>
+        public void RefreshSchema(DataCompareProject project)
+        {
+            project.SourceServer.RefreshSchema();
+            project.TargetServer.RefreshSchema();
+        }
+
+        /// <summary>Maps the columns of the project's pairs again.</summary>
+        public void RefreshObjectPairs(Parameters parameters, DataCompareProject project)
+        {
+            project.TablesList.ForEach(pair => pair.AutoMapColumns());
+        }
     }
 
     public static class DataComparePanel
@@ -136,25 +184,117 @@ namespace Quest.DataCompare.UI
 
     public class PrintReport : XtraReport
     {
+        /// <summary>The source and the target, then a line for each pair with its four counts.</summary>
         public void FillReport(List<WizardResults> results, DataCompareServer source, DataCompareServer target)
         {
-            throw new NotImplementedException();
+            Lines.Add("Source: " + source);
+            Lines.Add("Target: " + target);
+            foreach (WizardResults r in results)
+            {
+                Lines.Add(string.Format("{0} - {1}: source only {2}, different {3}, target only {4}, equal {5}",
+                    r.SourceName, r.TargetName, r.SourceOnly, r.Different, r.TargetOnly, r.Equal));
+            }
         }
     }
 
+    /// <summary>The compare view: a toolbar with Recompare, and the rows of the compare with their status.</summary>
     public class DataCompareMain : UserControl
     {
-        public DataCompareMain DataCompareIntf { get { return this; } }
+        private readonly DataGridView m_results = new DataGridView
+        {
+            Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false
+        };
+        private readonly ToolStripButton m_recompare = new ToolStripButton("Recompare") { Enabled = false };
+        private Action m_recompareCallback;
+
+        public DataCompareMain DataCompareIntf
+        {
+            get { return this; }
+        }
+
         public Parameters LinkParameters { get; private set; }
-        public void Init(UsedBy usedBy) { throw new NotImplementedException(); }
-        public void AddControlToComparisonPage(Control control) { throw new NotImplementedException(); }
+
+        public void Init(UsedBy usedBy)
+        {
+            LinkParameters = new Parameters(this, new ParametersEventArgs(), null);
+            m_recompare.Click += (sender, e) => m_recompareCallback?.Invoke();
+            var toolbar = new ToolStrip();
+            toolbar.Items.Add(m_recompare);
+            Controls.Add(m_results);
+            Controls.Add(toolbar);
+        }
+
+        /// <summary>Shows the control above the results.</summary>
+        public void AddControlToComparisonPage(Control control)
+        {
+            control.Dock = DockStyle.Top;
+            Controls.Add(control);
+            Controls.SetChildIndex(control, 1);
+        }
 
         public void SetDiffViewerCallbacks(Action recompare, DragEventHandler dragEnter, DragEventHandler dragDrop)
         {
-            throw new NotImplementedException();
+            m_recompareCallback = recompare;
+            foreach (Control surface in new Control[] { this, m_results })
+            {
+                surface.AllowDrop = true;
+                surface.DragEnter += dragEnter;
+                surface.DragDrop += dragDrop;
+            }
         }
 
-        public void DoRefreshData(bool a, bool b, DataCompareProject project) { throw new NotImplementedException(); }
-        public void PrintComparisonData(bool showPreview) { throw new NotImplementedException(); }
+        /// <summary>Compares the project, shows the rows of its first pair and raises StateChanged.</summary>
+        public void DoRefreshData(bool a, bool b, DataCompareProject project)
+        {
+            LinkParameters.Project = project;
+            var args = new FillResultGridExArgs { Project = project, Result = true };
+            LinkParameters.WizardLogics.FillResultGrid(this, args, LinkParameters, null);
+            ShowRows(project.TablesList[0]);
+            m_recompare.Enabled = true;
+            LinkParameters.RaiseRefreshStates();
+        }
+
+        private void ShowRows(TAPairObjectWithColumns pair)
+        {
+            m_results.Rows.Clear();
+            m_results.Columns.Clear();
+            m_results.Columns.Add("Status", "Status");
+            pair.Columns.ForEach(c => m_results.Columns.Add(c.Source.Name, c.Source.Name));
+            var sets = new[]
+            {
+                (pair.DataDiff.Source, "Source only", Color.FromArgb(192, 255, 192)), (pair.DataDiff.Different, "Different", Color.LightYellow),
+                (pair.DataDiff.Target, "Target only", Color.FromArgb(255, 192, 192)), (pair.DataDiff.Equal, "Equal", Color.White)
+            };
+            foreach (var (rows, status, color) in sets)
+            {
+                foreach (DiffRow row in rows)
+                {
+                    var cells = new List<object> { status };
+                    foreach (ColumnPair column in pair.Columns)
+                    {
+                        object source = row.Source?[column.Source.Name], target = row.Target?[column.Target.Name];
+                        bool same = row.Source == null || row.Target == null
+                            || TAPairObjectWithColumns.Normalize(source) == TAPairObjectWithColumns.Normalize(target);
+                        cells.Add(same ? (row.Source == null ? target : source) : source + " -> " + target);
+                    }
+                    m_results.Rows[m_results.Rows.Add(cells.ToArray())].DefaultCellStyle.BackColor = color;
+                }
+            }
+        }
+
+        public void PrintComparisonData(bool showPreview)
+        {
+            var report = new PrintReport();
+            DataCompareProject project = LinkParameters.Project;
+            report.FillReport(project.ResultsList, project.SourceServer, project.TargetServer);
+            if (showPreview)
+            {
+                report.ShowPreview();
+            }
+            else
+            {
+                report.Print();
+            }
+        }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the host's FastData library: its in-memory result table and the reader that
 // fills one.
-using System;
 using System.Data;
 
 namespace Quest.FastData
@@ -13,11 +12,14 @@ namespace Quest.FastData
     {
     }
 
+    /// <summary>Reads rows, with their columns and key, into a FastTable.</summary>
     public class SystemDatatypeConversion
     {
         public FastTable CreateTable(IDataReader reader, FastReadOptions options)
         {
-            throw new NotImplementedException();
+            var table = new FastTable();
+            table.Load(reader);
+            return table;
         }
     }
 }

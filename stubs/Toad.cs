@@ -65,35 +65,84 @@ namespace Quest.Toad.Util
         public static GlobalSettings Settings { get; } = new GlobalSettings();
         public static List<string> LicensedProviders { get; } = new List<string>();
 
+        private static ImageList s_imageList;
+
+        /// <summary>The host's images, blank placeholders here.</summary>
         public static ImageList ImageList
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                if (s_imageList == null)
+                {
+                    s_imageList = new ImageList();
+                    for (int i = 0; i <= 860; i++)
+                    {
+                        s_imageList.Images.Add(new Bitmap(16, 16));
+                    }
+                }
+                return s_imageList;
+            }
         }
 
+        /// <summary>The translated text: the format itself here, filled with the arguments.</summary>
         public static string GetString(Type type, string format, params object[] args)
         {
-            throw new NotImplementedException();
+            return string.Format(format, args);
         }
     }
 
+    /// <summary>The most recently used entries, newest first.</summary>
     public class MRUList
     {
-        public void Add(string item) { throw new NotImplementedException(); }
-        public object[] ToArray() { throw new NotImplementedException(); }
+        private readonly List<string> m_items = new List<string>();
+
+        public void Add(string item)
+        {
+            m_items.Remove(item);
+            m_items.Insert(0, item);
+        }
+
+        public object[] ToArray()
+        {
+            return m_items.ToArray();
+        }
     }
 
     public static class GraphicsUtils
     {
-        public static void AssignWindowColor(Control control) { throw new NotImplementedException(); }
+        public static void AssignWindowColor(Control control)
+        {
+            control.BackColor = SystemColors.Window;
+            control.ForeColor = SystemColors.WindowText;
+        }
     }
 }
 
 namespace Quest.Toad.Util.Forms
 {
+    /// <summary>Holds the help file and topic of each control.</summary>
     public class HelpTopicProvider
     {
-        public void SetHelpFile(Control control, string file) { throw new NotImplementedException(); }
-        public void SetHelpTopic(Control control, string topic) { throw new NotImplementedException(); }
+        private readonly Dictionary<Control, string[]> m_help = new Dictionary<Control, string[]>();
+
+        public void SetHelpFile(Control control, string file)
+        {
+            Help(control)[0] = file;
+        }
+
+        public void SetHelpTopic(Control control, string topic)
+        {
+            Help(control)[1] = topic;
+        }
+
+        private string[] Help(Control control)
+        {
+            if (!m_help.TryGetValue(control, out string[] help))
+            {
+                m_help[control] = help = new string[2];
+            }
+            return help;
+        }
     }
 }
 
@@ -164,17 +213,33 @@ namespace Quest.Toad.Gui.Confirmations
 
 namespace Quest.Toad.Editor
 {
+    using Quest.FastData;
+
     public class CommandResult
     {
         public object Result { get; set; }
     }
 
+    /// <summary>
+    /// The editor's result file. The stand-in's .tef is a DataSet XML file with its schema; each
+    /// table is one result.
+    /// </summary>
     public static class ToadEditorFormat
     {
         public static void OpenFile(object editor, object owner, string fileName, out List<CommandResult> results,
             out string sql, out string commandTerminator, object options)
         {
-            throw new NotImplementedException();
+            var dataSet = new DataSet();
+            dataSet.ReadXml(fileName, XmlReadMode.ReadSchema);
+            results = new List<CommandResult>();
+            foreach (DataTable table in dataSet.Tables)
+            {
+                FastTable result = new SystemDatatypeConversion().CreateTable(table.CreateDataReader(), new FastReadOptions());
+                result.TableName = table.TableName;
+                results.Add(new CommandResult { Result = result });
+            }
+            sql = string.Empty;
+            commandTerminator = string.Empty;
         }
     }
 }

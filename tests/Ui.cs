@@ -64,6 +64,11 @@ namespace Tests
             }
         }
 
+        public static void Click(Form form, string button)
+        {
+            All<Button>(form).First(b => b.Text == button).PerformClick();
+        }
+
         /// <summary>Runs the action and returns the messages of the dialogs it showed.</summary>
         public static List<string> Messages(Action action)
         {

@@ -86,7 +86,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
             this.layoutPanelFiles.ColumnCount = 2;
             this.layoutPanelFiles.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
             this.layoutPanelFiles.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
-            this.layoutPanelFiles.Controls.Add(this.cbFileB, 0, 0);
+            this.layoutPanelFiles.Controls.Add(this.cbFileB, 1, 0);
             this.layoutPanelFiles.Controls.Add(this.cbFileA, 0, 0);
             this.layoutPanelFiles.Dock = System.Windows.Forms.DockStyle.Top;
             this.helpTopicProvider.SetHelpFile(this.layoutPanelFiles, "");
