@@ -5,6 +5,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using DataCompareAndSync.Plugin;
 using Quest.FastData;
 using Quest.Toad.DataCompareAndSync.Plugin;
 using Quest.Toad.Gui.Confirmations;
@@ -27,8 +28,10 @@ namespace Example
                     return ShowOptions();
                 case "diff":
                     return Diff(args.Skip(1));
+                case "engine" when args.Length == 2:
+                    return Engine(args[1]);
                 default:
-                    Console.Error.WriteLine("usage: Example.exe images | options | diff [fileA] [fileB]");
+                    Console.Error.WriteLine("usage: Example.exe images | options | diff [fileA] [fileB] | engine file.dcp");
                     return 2;
             }
         }
@@ -79,6 +82,26 @@ namespace Example
                 {
                     page.SaveConfig();
                 }
+            }
+            return 0;
+        }
+
+        // An external program's use of the engine: load the project, compare, report.
+        private static int Engine(string dcpPath)
+        {
+            using (var engine = new DataCompareEngine(dcpPath))
+            {
+                engine.Refresh();
+                DevExpress.XtraReports.UI.XtraReport report = engine.GenerateReport();
+                if (report == null)
+                {
+                    Console.Error.WriteLine("No report; the errors are in " + Path.Combine(Quest.DataCompare.UI.Options.UserFolder, "DataCompareAndSync.log"));
+                    return 1;
+                }
+                string text = Path.GetTempFileName();
+                report.ExportToText(text);
+                Console.Write(File.ReadAllText(text));
+                File.Delete(text);
             }
             return 0;
         }

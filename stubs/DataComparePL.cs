@@ -1,5 +1,6 @@
 // Stand-in for the data compare engine's project layer (the maker's library): a small working
-// replacement with only the members the plug-in calls.
+// replacement with only the members the plug-in calls. It compares in-memory tables and MySQL
+// tables on MariaDB (through MySqlConnector); the other servers cannot be had here.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -9,6 +10,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Xml.Linq;
+using MySqlConnector;
 using Quest.DataCompare.PL.DataCompareOptions;
 using Quest.DataCompare.PL.Enumerators;
 using Quest.DataCompare.PL.Progress;
@@ -83,26 +86,57 @@ namespace Quest.DataCompare.PL
         public string CurrentDB { get; set; }
     }
 
+    /// <summary>The engine's platform root.</summary>
     public class TAPLRoot
     {
     }
 
     public class Factory
     {
-        public static Factory Instance() { throw new NotImplementedException(); }
-        public TAPLRoot CreatePLRoot() { throw new NotImplementedException(); }
+        private static readonly Factory s_instance = new Factory();
+
+        public static Factory Instance()
+        {
+            return s_instance;
+        }
+
+        public TAPLRoot CreatePLRoot()
+        {
+            return new TAPLRoot();
+        }
     }
 
     public class ServerConnection
     {
         internal ConnectParams Params = new ConnectParams();
+        private MySqlConnection m_connection;
 
         public void SetConnectionOptions(ConnectParams connectParams)
         {
             Params = connectParams;
         }
 
-        public void Disconnect() { throw new NotImplementedException(); }
+        /// <summary>The open connection to CurrentDB; for MySQL, DBAlias is the connection string without a database.</summary>
+        internal MySqlConnection Open()
+        {
+            if (Params.ServerType != ServerType.MySQL)
+            {
+                throw DataCompareServer.NotAvailable(Params.ServerType);
+            }
+            if (m_connection == null)
+            {
+                var connection = new MySqlConnection(new MySqlConnectionStringBuilder(Params.DBAlias) { Database = Params.CurrentDB }.ConnectionString);
+                connection.Open();
+                m_connection = connection;
+            }
+            return m_connection;
+        }
+
+        public void Disconnect()
+        {
+            m_connection?.Dispose();
+            m_connection = null;
+        }
     }
 
     /// <summary>One side of a compare: its connection, its tables and their rows.</summary>
@@ -121,25 +155,68 @@ namespace Quest.DataCompare.PL
 
         internal List<DatabaseObject> Objects = new List<DatabaseObject>();
 
+        internal static Exception NotAvailable(ServerType serverType)
+        {
+            return new NotSupportedException(serverType + " servers cannot be had here: only MySQL and TableDataCompareView.");
+        }
+
         /// <summary>Reads the tables and their columns.</summary>
         internal void RefreshSchema()
         {
-            if (ServerType != ServerType.TableDataCompareView)
+            if (ServerType == ServerType.TableDataCompareView)
             {
-                throw new NotImplementedException();
+                Objects = new List<DatabaseObject> { DatabaseObject.FromTable((DataTable)ExtraParameters[0]) };
+                return;
             }
-            Objects = new List<DatabaseObject> { DatabaseObject.FromTable((DataTable)ExtraParameters[0]) };
+            var objects = new Dictionary<string, DatabaseObject>();
+            const string sql = "SELECT TABLE_NAME, COLUMN_NAME, COLUMN_KEY, EXTRA FROM information_schema.COLUMNS"
+                + " WHERE TABLE_SCHEMA = @schema ORDER BY TABLE_NAME, ORDINAL_POSITION";
+            using (var command = new MySqlCommand(sql, Connection.Open()))
+            {
+                command.Parameters.AddWithValue("@schema", Connection.Params.CurrentDB);
+                using (MySqlDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        if (!objects.TryGetValue(reader.GetString(0), out DatabaseObject table))
+                        {
+                            objects[reader.GetString(0)] = table = new DatabaseObject { OwnerName = Connection.Params.CurrentDB, Name = reader.GetString(0) };
+                        }
+                        table.Columns.Add(new DatabaseColumn
+                        {
+                            Name = reader.GetString(1), IsKey = reader.GetString(2) == "PRI", IsIdentity = reader.GetString(3).Contains("auto_increment")
+                        });
+                    }
+                }
+            }
+            Objects = objects.Values.ToList();
         }
 
         /// <summary>Reads the rows of a table; a database applies the filter and the row limit (-1: none).</summary>
         internal DataTable ReadRows(DatabaseObject table, string filter, int rowLimit)
         {
-            if (ServerType != ServerType.TableDataCompareView)
+            if (ServerType == ServerType.TableDataCompareView)
             {
-                throw new NotImplementedException();
+                (ExtraParameters[1] as WaitHandle)?.WaitOne();
+                return table.Table;
             }
-            (ExtraParameters[1] as WaitHandle)?.WaitOne();
-            return table.Table;
+            string sql = "SELECT * FROM " + Quote(table.OwnerName) + "." + Quote(table.Name)
+                + (string.IsNullOrEmpty(filter) ? string.Empty : " WHERE " + filter) + (rowLimit == -1 ? string.Empty : " LIMIT @limit");
+            using (var command = new MySqlCommand(sql, Connection.Open()))
+            {
+                command.Parameters.AddWithValue("@limit", rowLimit);
+                var rows = new DataTable();
+                using (MySqlDataReader reader = command.ExecuteReader())
+                {
+                    rows.Load(reader);
+                }
+                return rows;
+            }
+        }
+
+        internal static string Quote(string name)
+        {
+            return "`" + name.Replace("`", "``") + "`";
         }
 
         public override string ToString()
@@ -338,9 +415,13 @@ namespace Quest.DataCompare.PL
             ObjectPairsList.Clear();
             foreach (DatabaseObject source in m_project.SourceServer.Objects)
             {
-                DatabaseObject target = TargetObjectsList.Find(t => string.Equals(t.Name, source.Name, StringComparison.OrdinalIgnoreCase));
-                ObjectPairsList.Add(new TAPairObjectWithColumns { Source = source, Target = target });
+                ObjectPairsList.Add(new TAPairObjectWithColumns { Source = source, Target = Find(TargetObjectsList, source.Name) });
             }
+        }
+
+        internal static DatabaseObject Find(List<DatabaseObject> objects, string name)
+        {
+            return objects.Find(o => string.Equals(o.Name, name, StringComparison.OrdinalIgnoreCase));
         }
     }
 
@@ -359,7 +440,15 @@ namespace Quest.DataCompare.PL
 
     public class DataCompareProject
     {
-        public DataCompareProject(NewITAPLRootHandler rootHandler, NewConnectHandler connectHandler) { throw new NotImplementedException(); }
+        private readonly NewConnectHandler m_connectHandler;
+
+        /// <summary>The table pairs a loaded project names; none: every table of the same name.</summary>
+        internal List<(string Source, string Target)> PairNames = new List<(string Source, string Target)>();
+
+        public DataCompareProject(NewITAPLRootHandler rootHandler, NewConnectHandler connectHandler) : this(ServerType.MySQL, ServerType.MySQL)
+        {
+            m_connectHandler = connectHandler;
+        }
 
         public DataCompareProject(ServerType source, ServerType target)
         {
@@ -392,23 +481,84 @@ namespace Quest.DataCompare.PL
             get { return PLFasade.ObjectPairsList; }
         }
 
-        public void Load(string path) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Reads a .dcp file: an XML file whose Source and Target elements have the attributes
+        /// ServerType, DBAlias and CurrentDB, and whose optional Pair elements (attributes Source
+        /// and Target) name the tables to compare.
+        /// </summary>
+        public void Load(string path)
+        {
+            XElement project = XElement.Load(path);
+            SourceServer = LoadServer(project, "Source");
+            TargetServer = LoadServer(project, "Target");
+            PairNames = project.Elements("Pair").Select(p => ((string)p.Attribute("Source"), (string)p.Attribute("Target"))).ToList();
+        }
+
+        private DataCompareServer LoadServer(XElement project, string side)
+        {
+            XElement element = project.Element(side) ?? throw new InvalidDataException("The project file names no " + side + ".");
+            ConnectParams connectParams = m_connectHandler();
+            connectParams.ServerType = (ServerType)Enum.Parse(typeof(ServerType), (string)element.Attribute("ServerType"));
+            connectParams.DBAlias = (string)element.Attribute("DBAlias");
+            connectParams.CurrentDB = (string)element.Attribute("CurrentDB");
+            var server = new DataCompareServer(connectParams.ServerType);
+            server.Connection.SetConnectionOptions(connectParams);
+            return server;
+        }
     }
 
     public static class DataKeeper
     {
-        public static void DeleteTemporaryFolder(string folder) { throw new NotImplementedException(); }
-        public static void DeleteTemporaryFolder(string folder, bool contentsOnly) { throw new NotImplementedException(); }
+        public static void DeleteTemporaryFolder(string folder)
+        {
+            DeleteTemporaryFolder(folder, true);
+        }
+
+        /// <summary>Deletes the folder, with what it holds when recursive.</summary>
+        public static void DeleteTemporaryFolder(string folder, bool recursive)
+        {
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, recursive);
+            }
+        }
     }
 
+    /// <summary>Appends errors to a log file.</summary>
     public class Logger
     {
-        public Logger(string name, string folder, string file) { throw new NotImplementedException(); }
+        private readonly string m_name;
+        private readonly string m_path;
+
+        public Logger(string name, string folder, string file)
+        {
+            m_name = name;
+            m_path = Path.Combine(folder, file);
+        }
+
+        internal void Error(Exception ex)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(m_path));
+            File.AppendAllText(m_path, DateTime.Now.ToString("s") + " " + m_name + " ERROR " + ex + Environment.NewLine);
+        }
     }
 
     public static class Settings
     {
+        /// <summary>While set, errors go into its log and no dialog opens.</summary>
         public static Logger ExternalLogger { get; set; }
-        public static bool IsThreadAbortException(Exception ex, Type progressType) { throw new NotImplementedException(); }
+
+        /// <summary>Whether the exception, or one it wraps, is the abort that ends a cancelled run.</summary>
+        public static bool IsThreadAbortException(Exception ex, Type progressType)
+        {
+            for (; ex != null; ex = ex.InnerException)
+            {
+                if (ex is ThreadAbortException)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 }

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using DevExpress.XtraReports.UI;
 using Quest.DataCompare.PL;
@@ -11,6 +12,7 @@ using Quest.DataCompare.PL.Progress;
 using Quest.DataCompare.UI.EventArgsDescendants;
 using Quest.DataCompare.UI.GeneralUI;
 using Quest.DataCompare.UI.GeneralUI.Progress;
+using Quest.Toad.Gui.Confirmations;
 
 namespace Quest.DataCompare.UI.GeneralUI
 {
@@ -30,6 +32,12 @@ namespace Quest.DataCompare.UI.GeneralUI.Progress
 {
     public class ProgressWCancel : CommandProgress
     {
+        public bool Cancelled { get; private set; }
+
+        public void Cancel()
+        {
+            Cancelled = true;
+        }
     }
 }
 
@@ -137,21 +145,69 @@ namespace Quest.DataCompare.UI
 
     public class WizardLogics
     {
-        public void CheckConnections(DataCompareProject project) { throw new NotImplementedException(); }
-        public void RefreshRootNode(RefreshRootNodeArgs args) { throw new NotImplementedException(); }
-        public void RefreshTableList(Parameters parameters, DataCompareProject project) { throw new NotImplementedException(); }
+        /// <summary>Opens and closes the connection of both sides.</summary>
+        public void CheckConnections(DataCompareProject project)
+        {
+            foreach (var (side, server) in new[] { ("source", project.SourceServer), ("target", project.TargetServer) })
+            {
+                try
+                {
+                    server.Connection.Open();
+                }
+                catch (Exception ex)
+                {
+                    throw new InvalidOperationException("Cannot connect to the " + side + " database '" + server + "': " + ex.Message, ex);
+                }
+                finally
+                {
+                    server.Connection.Disconnect();
+                }
+            }
+        }
+
+        public void RefreshRootNode(RefreshRootNodeArgs args)
+        {
+            new UIController().RefreshSchema(args.Project);
+        }
+
+        /// <summary>Pairs the tables the project names, or else every table of the same name, and maps their columns.</summary>
+        public void RefreshTableList(Parameters parameters, DataCompareProject project)
+        {
+            project.PLFasade.CreateObjectPairs();
+            if (project.PairNames.Count > 0)
+            {
+                project.TablesList.Clear();
+                foreach (var (source, target) in project.PairNames)
+                {
+                    project.TablesList.Add(new TAPairObjectWithColumns
+                    {
+                        Source = PLFasade.Find(project.SourceServer.Objects, source) ?? throw new InvalidDataException("No source table " + source + "."),
+                        Target = PLFasade.Find(project.TargetServer.Objects, target) ?? throw new InvalidDataException("No target table " + target + ".")
+                    });
+                }
+            }
+            project.TablesList.RemoveAll(pair => pair.Target == null);
+            project.TablesList.ForEach(pair => pair.AutoMapColumns());
+        }
         public void FillResultGrid(object sender, FillResultGridExArgs args, Parameters parameters, ArrayList tableFilter)
         {
             FillResultGrid(sender, args, parameters, tableFilter, false, -1);
         }
 
-        /// <summary>Compares each pair that needs it, reading at most rowLimit rows a side unless it is -1.</summary>
+        /// <summary>
+        /// Compares each pair that needs it, reading at most rowLimit rows a side unless it is -1;
+        /// stops, with no results, when the progress is cancelled.
+        /// </summary>
         public void FillResultGrid(object sender, FillResultGridExArgs args, Parameters parameters, ArrayList tableFilter,
             bool a, int rowLimit)
         {
             var results = new List<WizardResults>();
             foreach (TAPairObjectWithColumns pair in args.Project.TablesList)
             {
+                if ((args.Progress as ProgressWCancel)?.Cancelled == true)
+                {
+                    return;
+                }
                 if (pair.NeedCompare)
                 {
                     results.Add(pair.Compare(args.Project, rowLimit));
@@ -179,7 +235,18 @@ namespace Quest.DataCompare.UI
 
     public static class DataComparePanel
     {
-        public static void HandleException(object sender, Exception ex) { throw new NotImplementedException(); }
+        /// <summary>Logs the error while an external logger is set; otherwise shows it.</summary>
+        public static void HandleException(object sender, Exception ex)
+        {
+            if (Settings.ExternalLogger != null)
+            {
+                Settings.ExternalLogger.Error(ex);
+            }
+            else
+            {
+                ConfirmationForm.Show(SystemIcons.Error, ex.Message);
+            }
+        }
     }
 
     public class PrintReport : XtraReport

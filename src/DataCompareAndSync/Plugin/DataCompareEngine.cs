@@ -52,8 +52,8 @@ namespace DataCompareAndSync.Plugin
             m_LinkParameters = new Parameters(this, parametersEventArgs, null);
 
             DataCompareProject project = new DataCompareProject(parametersEventArgs.HandlerManager, parametersEventArgs.HandlerConnect);
-            // A project that fails to load is reported but not rethrown, so Project stays unset
-            // and Refresh, GenerateReport and cleanup then work on a missing project.
+            // A project that fails to load is reported but not rethrown, so Project stays unset:
+            // Refresh then does nothing and GenerateReport returns null.
             try
             {                
                 project.Load(dcpFilepath);
@@ -72,7 +72,7 @@ namespace DataCompareAndSync.Plugin
         /// </summary>
         public void Refresh()
         {
-            if (m_LinkParameters != null)
+            if (m_LinkParameters != null && m_LinkParameters.Project != null)
             {
                 FillResultGridExArgs e = new FillResultGridExArgs();
                 // The same cancellable progress object is kept on the parameters and passed to the
@@ -178,7 +178,7 @@ namespace DataCompareAndSync.Plugin
         public DevExpress.XtraReports.UI.XtraReport GenerateReport()
         {
             // Returns null when no results exist yet or when filling the report fails.
-            if (m_LinkParameters.Project.ResultsList != null)
+            if (m_LinkParameters.Project?.ResultsList != null)
             {
                 PrintReport printReport = new PrintReport();
                 try
