@@ -8,9 +8,11 @@ using System.Windows.Forms;
 using DataCompareAndSync.Plugin;
 using Quest.FastData;
 using Quest.Toad.DataCompareAndSync.Plugin;
+using Quest.Toad.Db;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Plugin;
 using Quest.Toad.Settings;
+using Quest.Toad.Trl;
 using Quest.Toad.Util;
 
 namespace Example
@@ -20,6 +22,8 @@ namespace Example
         [STAThread]
         private static int Main(string[] args)
         {
+            // Errors that reach the host are shown to the user.
+            Application.ThreadException += (sender, e) => ConfirmationForm.Show(SystemIcons.Error, e.Exception.Message);
             switch (args.Length > 0 ? args[0] : "")
             {
                 case "images":
@@ -28,10 +32,12 @@ namespace Example
                     return ShowOptions();
                 case "diff":
                     return Diff(args.Skip(1));
+                case "diff-db" when args.Length == 3 || args.Length == 4:
+                    return DiffDb(args[1], args.Skip(2).ToArray());
                 case "engine" when args.Length == 2:
                     return Engine(args[1]);
                 default:
-                    Console.Error.WriteLine("usage: Example.exe images | options | diff [fileA] [fileB] | engine file.dcp");
+                    Console.Error.WriteLine("usage: Example.exe images | options | diff [fileA] [fileB] | diff-db database tableA [tableB] | engine file.dcp");
                     return 2;
             }
         }
@@ -107,16 +113,28 @@ namespace Example
         }
 
         // The given files are in the recent-files list, the first one on top, to be picked in the
-        // combo boxes; errors that reach the host are shown to the user.
+        // combo boxes.
         private static int Diff(IEnumerable<string> files)
         {
-            Application.ThreadException += (sender, e) => ConfirmationForm.Show(SystemIcons.Error, e.Exception.Message);
             var recent = new MRUList();
             foreach (string file in files.Reverse())
             {
                 recent.Add(Path.GetFullPath(file));
             }
             Application.Run(DiffWindow(recent, null, null));
+            return 0;
+        }
+
+        // The host hands the viewer the tables chosen in its object explorer: both at once, or one,
+        // leaving the other side to the user.
+        private static int DiffDb(string database, string[] tables)
+        {
+            var connection = new ToadConnection(database);
+            Form window = DiffWindow(new MRUList(), null, null);
+            DiffViewer viewer = window.Controls.OfType<DiffViewer>().Single();
+            window.Shown += (sender, e) => window.BeginInvoke((Action)(() => viewer.CompareTables(
+                new DbObjectTrl(connection, tables[0]), tables.Length > 1 ? new DbObjectTrl(connection, tables[1]) : null)));
+            Application.Run(window);
             return 0;
         }
 

@@ -16,6 +16,7 @@ using Quest.DataCompare.PL.DataCompareOptions;
 using Quest.DataCompare.PL.Enumerators;
 using Quest.DataCompare.PL.Progress;
 using Quest.DataCompare.UI;
+using Quest.Toad.Editor;
 
 namespace Quest.DataCompare.PL.Enumerators
 {
@@ -150,7 +151,7 @@ namespace Quest.DataCompare.PL
         public ServerType ServerType { get; }
         public ServerConnection Connection { get; } = new ServerConnection();
 
-        /// <summary>For TableDataCompareView: the table, the event set once its rows are in, and its result.</summary>
+        /// <summary>For TableDataCompareView: the table, the event set once its rows are in, and the result of reading them.</summary>
         public object[] ExtraParameters { get; set; }
 
         internal List<DatabaseObject> Objects = new List<DatabaseObject>();
@@ -198,6 +199,10 @@ namespace Quest.DataCompare.PL
             if (ServerType == ServerType.TableDataCompareView)
             {
                 (ExtraParameters[1] as WaitHandle)?.WaitOne();
+                if ((ExtraParameters[2] as CommandResult)?.Result is Exception error)
+                {
+                    throw new InvalidOperationException("Reading the rows of " + table.Name + " failed: " + error.Message, error);
+                }
                 return table.Table;
             }
             string sql = "SELECT * FROM " + Quote(table.OwnerName) + "." + Quote(table.Name)

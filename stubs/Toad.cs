@@ -1,5 +1,5 @@
 // Stand-in for the host program that loads the plug-in (its plug-in, settings, help, utility,
-// editor, object and connection interfaces): a plain stand-in so the plug-in's code runs.
+// editor format): a plain stand-in so the plug-in's code runs.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -241,75 +241,5 @@ namespace Quest.Toad.Editor
             sql = string.Empty;
             commandTerminator = string.Empty;
         }
-    }
-}
-
-namespace Quest.Toad.Trl
-{
-    public class TrlParser
-    {
-        public string Type { get; set; }
-    }
-
-    public interface ITrl
-    {
-        string Name { get; }
-        string Description { get; }
-        TrlParser Parser { get; }
-    }
-
-    public class TrlCollection : List<ITrl> { }
-
-    public interface ITrlList
-    {
-        TrlCollection GetTrls();
-    }
-
-    public interface ITrlColumn
-    {
-        bool AllowNulls { get; }
-        bool PrimaryKey { get; }
-    }
-
-    public interface ITrlColumnList
-    {
-        TrlCollection GetColumnTrls();
-    }
-
-    public class DataTabShowTrl : ITrl
-    {
-        public string Name { get; set; }
-        public string Description { get; set; }
-        public TrlParser Parser { get; } = new TrlParser();
-        public Quest.Toad.Db.ToadConnection Connection { get; set; }
-        public int ReadRows { get; set; }
-        public Quest.Toad.Db.ToadDataAdapter CreateAdapter(IDbConnection connection) { throw new NotImplementedException(); }
-    }
-
-    /// <summary>The table object that the host's object explorer hands over.</summary>
-    public class TableTrl : ITrl, ITrlList, ITrlColumnList
-    {
-        public TableTrl(Quest.Toad.Db.ToadConnection connection, string table) { throw new NotImplementedException(); }
-        public string Name { get; }
-        public string Description { get; }
-        public TrlParser Parser { get; } = new TrlParser();
-        public TrlCollection GetTrls() { throw new NotImplementedException(); }
-        public TrlCollection GetColumnTrls() { throw new NotImplementedException(); }
-    }
-}
-
-namespace Quest.Toad.Db
-{
-    public class ToadConnection
-    {
-        public IDbConnection Db() { throw new NotImplementedException(); }
-        public void Release(IDbConnection connection) { throw new NotImplementedException(); }
-    }
-
-    public class ToadDataAdapter
-    {
-        public object Tag { get; set; }
-        public ToadConnection Connection { get; set; }
-        public event EventHandler Done;
     }
 }

@@ -8,7 +8,9 @@ using System.Windows.Forms;
 using Quest.DataCompare.UI;
 using Quest.DataCompare.UI.ComparisonWizard;
 using Quest.Toad.DataCompareAndSync.Plugin;
+using Quest.Toad.Db;
 using Quest.Toad.Gui.Confirmations;
+using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Xunit;
 
@@ -82,7 +84,12 @@ namespace Tests
 
         private List<string> Drop(Action<Form> answer, params string[] files)
         {
-            var e = new DragEventArgs(new DataObject(DataFormats.FileDrop, files), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+            return Drop(new DataObject(DataFormats.FileDrop, files), answer);
+        }
+
+        private List<string> Drop(IDataObject data, Action<Form> answer = null)
+        {
+            var e = new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
             Control surface = Ui.All<DataCompareMain>(m_viewer).Single();
             MethodInfo dragDrop = typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance);
             return AsUser(() => dragDrop.Invoke(surface, new object[] { e }), answer);
@@ -156,6 +163,44 @@ namespace Tests
             Options.Instance.TypesCompareOptions.TrimTrailingSpaces = true;
             AsUser(recompare.PerformClick);
             Assert.Equal("0 0 0 1", Counts);
+        }
+
+        private const string Tables = "CREATE TABLE a (id INT PRIMARY KEY, name VARCHAR(20) NOT NULL); INSERT INTO a VALUES (1,'a'),(2,'b'),(3,'c'),(4,'d');"
+            + "CREATE TABLE b (id INT PRIMARY KEY, name VARCHAR(20) NOT NULL); INSERT INTO b VALUES (2,'b'),(3,'C2'),(4,'d'),(5,'e');";
+
+        [Fact]
+        public void TwoDroppedTablesShowTheCounts()
+        {
+            using (var db = new MariaDb(Tables))
+            {
+                var connection = new ToadConnection(db.Name);
+                Drop(new DataObject("x-application/toad-trl-list", new TrlCollection { new DbObjectTrl(connection, "a"), new DbObjectTrl(connection, "b") }));
+                Assert.Equal("1 1 1 2", Counts);
+            }
+        }
+
+        [Fact]
+        public void TablesHandedOverOneAtATimeShowTheCounts()
+        {
+            using (var db = new MariaDb(Tables))
+            {
+                var connection = new ToadConnection(db.Name);
+                AsUser(() => m_viewer.CompareTables(new DbObjectTrl(connection, "a"), null));
+                Assert.Equal("", Counts.Trim());
+                AsUser(() => m_viewer.CompareTables(new DbObjectTrl(connection, "b"), null));
+                Assert.Equal("1 1 1 2", Counts);
+            }
+        }
+
+        [Fact]
+        public void ObjectWithoutDataShowsTheErrorAndLoadsNothing()
+        {
+            using (var db = new MariaDb("CREATE PROCEDURE p() SELECT 1;"))
+            {
+                var p = new DbObjectTrl(new ToadConnection(db.Name), "p");
+                Assert.Equal(new[] { "Object 'p' of type PROCEDURE can't be compared in Data Diff Viewer." }, AsUser(() => m_viewer.CompareTables(p, null)));
+                Assert.All(Ui.All<DevExpress.XtraEditors.ComboBoxEdit>(m_viewer), c => Assert.Null(c.Tag));
+            }
         }
     }
 }

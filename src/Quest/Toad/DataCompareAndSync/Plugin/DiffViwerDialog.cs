@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Quest.FastData;
@@ -55,9 +54,25 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
             get { return m_source.Checked; }
         }
 
+        /// <summary>
+        /// Starts loading the rows of each given adapter into TabA and TabB; their columns are
+        /// there when this returns, and each adapter raises Done once its rows are in.
+        /// </summary>
         public void StartLoad(ToadDataAdapter adapterA, CommandResult resultA, ToadDataAdapter adapterB, CommandResult resultB)
         {
-            throw new NotImplementedException();
+            TabA = Load(adapterA, resultA);
+            TabB = Load(adapterB, resultB);
+        }
+
+        private static FastTable Load(ToadDataAdapter adapter, CommandResult result)
+        {
+            if (adapter == null)
+            {
+                return null;
+            }
+            FastTable table = new FastTable();
+            adapter.Fill(table, result);
+            return table;
         }
 
         private RadioButton AddChoice(string text, int top)
