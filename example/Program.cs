@@ -4,10 +4,15 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using DataCompareAndSync.Plugin;
+using Quest.DataCompare.PL;
+using Quest.DataCompare.PL.Enumerators;
 using Quest.FastData;
 using Quest.Toad.DataCompareAndSync.Plugin;
+using Quest.Toad.DataCompareAndSync.Plugin.ExtractData;
 using Quest.Toad.Db;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Plugin;
@@ -34,10 +39,12 @@ namespace Example
                     return Diff(args.Skip(1));
                 case "diff-db" when args.Length == 3 || args.Length == 4:
                     return DiffDb(args[1], args.Skip(2).ToArray());
+                case "extract" when args.Length >= 3:
+                    return Extract(args[1], args.Skip(2));
                 case "engine" when args.Length == 2:
                     return Engine(args[1]);
                 default:
-                    Console.Error.WriteLine("usage: Example.exe images | options | diff [fileA] [fileB] | diff-db database tableA [tableB] | engine file.dcp");
+                    Console.Error.WriteLine("usage: Example.exe images | options | diff [fileA] [fileB] | diff-db database tableA [tableB] | engine file.dcp | extract database table...");
                     return 2;
             }
         }
@@ -109,6 +116,29 @@ namespace Example
                 Console.Write(File.ReadAllText(text));
                 File.Delete(text);
             }
+            return 0;
+        }
+
+        // The host's data script task: started, watched while it is processing, its results read.
+        private static int Extract(string database, IEnumerable<string> tables)
+        {
+            var connectParams = new ConnectParams { ServerType = ServerType.MySQL, DBAlias = Environment.GetEnvironmentVariable("DATACOMPARE_MYSQL") };
+            var objects = tables.Select(t => new DatabaseObject { OwnerName = database, Name = t }).ToList();
+            var script = new MemoryStream();
+            var task = new ExtractData(connectParams, objects, script, Encoding.UTF8, false, -1, -1, true, false, false, true, false, false, int.MaxValue);
+            var results = new List<object>();
+            task.GetExtractData(results);
+            while (task.Processing)
+            {
+                Thread.Sleep(50);
+            }
+            if (results[0] != null || results[1] != null)
+            {
+                Console.Error.WriteLine(results[0] ?? ((Exception)results[1]).Message);
+                return 1;
+            }
+            Console.Write(Encoding.UTF8.GetString(script.ToArray(), 0, (int)(long)results[2]));
+            Console.WriteLine("-- {0} statements", results[3]);
             return 0;
         }
 

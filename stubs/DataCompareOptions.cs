@@ -30,7 +30,8 @@ namespace Quest.DataCompare.UI
 
         public static event EventHandler<OptionsEventArgs> OptionsChanged;
 
-        public static string UserFolder { get; private set; }
+        /// <summary>The folder of the settings file and of the temporary files.</summary>
+        public static string UserFolder { get; private set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "DataCompare");
 
         public static string HelpFileName
         {

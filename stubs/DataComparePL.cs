@@ -71,7 +71,15 @@ namespace Quest.DataCompare.PL.Helpers
 {
     public static class ResStrHelper
     {
-        public static string GetResString(string key) { throw new NotImplementedException(); }
+        private static readonly Dictionary<string, string> s_strings = new Dictionary<string, string>
+        {
+            ["ExtractData_IOError"] = "The data script could not be written."
+        };
+
+        public static string GetResString(string key)
+        {
+            return s_strings[key];
+        }
     }
 }
 
@@ -391,11 +399,25 @@ namespace Quest.DataCompare.PL
         public int Equal { get; set; }
     }
 
+    /// <summary>What a generated script holds and what of it was copied.</summary>
     public class ScriptKeeper
     {
+        internal string FileName;
+
+        /// <summary>The bytes of the script copied into the stream.</summary>
         public long PositionToLoad { get; set; }
+
+        /// <summary>The statements written into the script.</summary>
         public int StatementsToBeLoaded { get; set; }
-        public void DeleteScriptFile(bool a, bool b) { throw new NotImplementedException(); }
+
+        /// <summary>Deletes the script file if it is still there.</summary>
+        public void DeleteScriptFile(bool a, bool b)
+        {
+            if (File.Exists(FileName))
+            {
+                File.Delete(FileName);
+            }
+        }
     }
 
     public class PLFasade
@@ -430,16 +452,140 @@ namespace Quest.DataCompare.PL
         }
     }
 
+    /// <summary>
+    /// Reads the chosen tables and scripts their checked source rows as MariaDB INSERTs. MariaDB
+    /// has no statement that disables triggers, so DisableTriggers writes nothing;
+    /// DropCreatePrimaryKeysIndexesUniqueConstraints writes its plainest form, ALTER TABLE ...
+    /// DISABLE KEYS before a table's rows and ENABLE KEYS after them.
+    /// </summary>
     public class Wrapper
     {
-        public void RefreshServers(CommandProgress progress, List<DatabaseObject> objects) { throw new NotImplementedException(); }
-        public void RefreshTablelist(bool a, bool b) { throw new NotImplementedException(); }
-        public void AutoMapping() { throw new NotImplementedException(); }
+        private readonly DataCompareProject m_project;
 
+        internal Wrapper(DataCompareProject project)
+        {
+            m_project = project;
+        }
+
+        /// <summary>Reads the chosen tables, and only those, on both sides.</summary>
+        public void RefreshServers(CommandProgress progress, List<DatabaseObject> objects)
+        {
+            foreach (DataCompareServer server in new[] { m_project.SourceServer, m_project.TargetServer })
+            {
+                server.RefreshSchema();
+                server.Objects = objects.Select(o => PLFasade.Find(server.Objects, o.Name) ?? throw new InvalidDataException("No table " + o.OwnerName + "." + o.Name + ".")).ToList();
+            }
+        }
+
+        /// <summary>Pairs each table with the one of the same name.</summary>
+        public void RefreshTablelist(bool a, bool b)
+        {
+            m_project.PLFasade.CreateObjectPairs();
+        }
+
+        public void AutoMapping()
+        {
+            m_project.TablesList.ForEach(pair => pair.AutoMapColumns());
+        }
+
+        /// <summary>
+        /// Writes an INSERT for each checked source row into options.ScriptFilename, then copies
+        /// up to bytesToLoad bytes of the script into the stream.
+        /// </summary>
         public ScriptKeeper GenerateScript(Stream stream, Encoding encoding, int bytesToLoad, bool a,
             List<TAPairObjectWithColumns> pairs, SynchOptions options, CommandProgress progress)
         {
-            throw new NotImplementedException();
+            var keeper = new ScriptKeeper { FileName = options.ScriptFilename };
+            Directory.CreateDirectory(Path.GetDirectoryName(keeper.FileName));
+            using (FileStream file = File.Create(keeper.FileName))
+            {
+                Action<string> write = line =>
+                {
+                    byte[] bytes = encoding.GetBytes(line + "\n");
+                    file.Write(bytes, 0, bytes.Length);
+                };
+                Action<string> statement = sql =>
+                {
+                    write(sql + ";");
+                    keeper.StatementsToBeLoaded++;
+                };
+                bool transaction = options.TransactionType != TranType.None;
+                if (options.ScriptHeader)
+                {
+                    write("-- Data of " + string.Join(", ", pairs.Select(p => p.Source.OwnerName + "." + p.Source.Name)) + ", " + DateTime.Now.ToString("s"));
+                }
+                if (options.ScriptUseDatabase)
+                {
+                    statement("USE " + DataCompareServer.Quote(pairs[0].Source.OwnerName));
+                }
+                if (transaction)
+                {
+                    statement("START TRANSACTION");
+                }
+                int inserts = 0;
+                foreach (TAPairObjectWithColumns pair in pairs)
+                {
+                    string table = (options.SchemaQualify ? DataCompareServer.Quote(pair.Target.OwnerName) + "." : string.Empty) + DataCompareServer.Quote(pair.Target.Name);
+                    List<ColumnPair> columns = pair.Columns.FindAll(c => !(options.IgnoreIdentity && c.Source.IsIdentity));
+                    string insert = "INSERT INTO " + table + " (" + string.Join(", ", columns.Select(c => DataCompareServer.Quote(c.Target.Name))) + ") VALUES (";
+                    IEnumerable<DiffRow> rows = pair.DataDiff.Source.Where(row => row.Checked);
+                    if (options.ExtractionType == RowsScriptType.LimitRows)
+                    {
+                        rows = rows.Take(options.ExtractionNumber);
+                    }
+                    if (options.DropCreatePrimaryKeysIndexesUniqueConstraints)
+                    {
+                        statement("ALTER TABLE " + table + " DISABLE KEYS");
+                    }
+                    foreach (DiffRow row in rows)
+                    {
+                        if (options.TransactionType == TranType.NStatement && inserts > 0 && inserts % options.NStatements == 0)
+                        {
+                            statement("COMMIT");
+                            statement("START TRANSACTION");
+                        }
+                        statement(insert + string.Join(", ", columns.Select(c => Literal(row.Source[c.Source.Name]))) + ")");
+                        inserts++;
+                    }
+                    if (options.DropCreatePrimaryKeysIndexesUniqueConstraints)
+                    {
+                        statement("ALTER TABLE " + table + " ENABLE KEYS");
+                    }
+                }
+                if (transaction)
+                {
+                    statement("COMMIT");
+                }
+            }
+            byte[] script = File.ReadAllBytes(keeper.FileName);
+            keeper.PositionToLoad = Math.Min(bytesToLoad, script.Length);
+            stream.Write(script, 0, (int)keeper.PositionToLoad);
+            stream.Flush();
+            return keeper;
+        }
+
+        /// <summary>A value as a MariaDB literal.</summary>
+        internal static string Literal(object value)
+        {
+            switch (value)
+            {
+                case null:
+                case DBNull _:
+                    return "NULL";
+                case bool flag:
+                    return flag ? "1" : "0";
+                case byte[] bytes:
+                    return "X'" + BitConverter.ToString(bytes).Replace("-", string.Empty) + "'";
+                case DateTime time:
+                    return "'" + time.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture) + "'";
+                case float _:
+                case double _:
+                    return Convert.ToDouble(value).ToString("R", CultureInfo.InvariantCulture);
+                case IConvertible number when Type.GetTypeCode(value.GetType()) >= TypeCode.SByte && Type.GetTypeCode(value.GetType()) <= TypeCode.Decimal:
+                    return number.ToString(CultureInfo.InvariantCulture);
+                default:
+                    return "'" + Convert.ToString(value, CultureInfo.InvariantCulture).Replace("\\", "\\\\").Replace("'", "''") + "'";
+            }
         }
     }
 
@@ -460,6 +606,7 @@ namespace Quest.DataCompare.PL
             SourceServer = new DataCompareServer(source);
             TargetServer = new DataCompareServer(target);
             PLFasade = new PLFasade(this);
+            Wrapper = new Wrapper(this);
         }
 
         public DataCompareProject(NewITAPLRootHandler rootHandler, ServerType source, ServerType target) : this(source, target)
@@ -479,7 +626,7 @@ namespace Quest.DataCompare.PL
         public List<WizardResults> ResultsList { get; set; }
         public Guid SessionID { get; } = Guid.NewGuid();
         public PLFasade PLFasade { get; }
-        public Wrapper Wrapper { get; } = new Wrapper();
+        public Wrapper Wrapper { get; }
 
         public List<TAPairObjectWithColumns> TablesList
         {

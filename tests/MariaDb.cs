@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using MySqlConnector;
 
 namespace Tests
@@ -23,6 +24,18 @@ namespace Tests
             {
                 connection.Open();
                 new MySqlCommand(sql, connection).ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>The rows of a table, ordered by its first column, a line each.</summary>
+        public string Rows(string table)
+        {
+            using (var connection = new MySqlConnection(Server + ";Database=" + Name))
+            {
+                connection.Open();
+                var rows = new System.Data.DataTable();
+                rows.Load(new MySqlCommand("SELECT * FROM " + table + " ORDER BY 1", connection).ExecuteReader());
+                return string.Join("\n", rows.Rows.Cast<System.Data.DataRow>().Select(r => string.Join("|", r.ItemArray.Select(v => v is DBNull ? "NULL" : v))));
             }
         }
 

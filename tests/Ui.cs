@@ -13,10 +13,11 @@ namespace Tests
     /// <summary>Works the plug-in's windows as a user would.</summary>
     internal static class Ui
     {
-        /// <summary>Starts from no settings file in the plug-in's user folder.</summary>
+        /// <summary>Starts from no settings file in the plug-in's user folder, which is there.</summary>
         public static void ResetOptions()
         {
             Options.SetUserFolderByApp(Quest.Toad.Plugin.Plugin.ApplicationDataDirectory);
+            Directory.CreateDirectory(Options.UserFolder);
             File.Delete(SettingsFile);
             Options.Cancel();
         }
