@@ -663,15 +663,15 @@ namespace Quest.DataCompare.PL
     {
         public static void DeleteTemporaryFolder(string folder)
         {
-            DeleteTemporaryFolder(folder, true);
+            DeleteTemporaryFolder(folder, false);
         }
 
-        /// <summary>Deletes the folder, with what it holds when recursive.</summary>
-        public static void DeleteTemporaryFolder(string folder, bool recursive)
+        /// <summary>Deletes the folder with what it holds; when onlyIfEmpty, only a folder that holds nothing.</summary>
+        public static void DeleteTemporaryFolder(string folder, bool onlyIfEmpty)
         {
-            if (Directory.Exists(folder))
+            if (Directory.Exists(folder) && !(onlyIfEmpty && Directory.EnumerateFileSystemEntries(folder).Any()))
             {
-                Directory.Delete(folder, recursive);
+                Directory.Delete(folder, true);
             }
         }
     }

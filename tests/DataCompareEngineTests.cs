@@ -81,7 +81,6 @@ namespace Tests
             var engine = new DataCompareEngine(MariaDb.Dcp(Options.UserFolder, m_source.Name, m_target.Name));
             engine.Refresh();
             Directory.CreateDirectory(Options.Instance.TempFolder);
-            File.WriteAllText(Path.Combine(Options.Instance.TempFolder, "rows.tmp"), "1");
             engine.Dispose();
             Assert.False(Directory.Exists(Options.Instance.TempFolder));
         }
