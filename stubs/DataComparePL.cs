@@ -362,6 +362,13 @@ namespace Quest.DataCompare.PL
             return string.Join("\u0001", columns.Select(c => Normalize(row[(source ? c.Source : c.Target).Name])));
         }
 
+        /// <summary>Whether the value is of an integer or decimal type.</summary>
+        internal static bool IsNumber(object value)
+        {
+            TypeCode type = Type.GetTypeCode(value.GetType());
+            return type >= TypeCode.SByte && type <= TypeCode.Decimal;
+        }
+
         /// <summary>A value as it is compared: numbers by value, text under the compare options.</summary>
         internal static string Normalize(object value)
         {
@@ -381,7 +388,7 @@ namespace Quest.DataCompare.PL
                     return time.ToString("o");
                 case byte[] bytes:
                     return Convert.ToBase64String(bytes);
-                case IConvertible number when Type.GetTypeCode(value.GetType()) >= TypeCode.SByte && Type.GetTypeCode(value.GetType()) <= TypeCode.Decimal:
+                case IConvertible number when IsNumber(value):
                     return number.ToDecimal(CultureInfo.InvariantCulture).ToString("0.############################", CultureInfo.InvariantCulture);
                 default:
                     return Convert.ToString(value, CultureInfo.InvariantCulture);
@@ -581,7 +588,7 @@ namespace Quest.DataCompare.PL
                 case float _:
                 case double _:
                     return Convert.ToDouble(value).ToString("R", CultureInfo.InvariantCulture);
-                case IConvertible number when Type.GetTypeCode(value.GetType()) >= TypeCode.SByte && Type.GetTypeCode(value.GetType()) <= TypeCode.Decimal:
+                case IConvertible number when TAPairObjectWithColumns.IsNumber(value):
                     return number.ToString(CultureInfo.InvariantCulture);
                 default:
                     return "'" + Convert.ToString(value, CultureInfo.InvariantCulture).Replace("\\", "\\\\").Replace("'", "''") + "'";

@@ -173,8 +173,11 @@ namespace Quest.DataCompare.UI
         /// <summary>Pairs the tables the project names, or else every table of the same name, and maps their columns.</summary>
         public void RefreshTableList(Parameters parameters, DataCompareProject project)
         {
-            project.PLFasade.CreateObjectPairs();
-            if (project.PairNames.Count > 0)
+            if (project.PairNames.Count == 0)
+            {
+                project.PLFasade.CreateObjectPairs();
+            }
+            else
             {
                 project.TablesList.Clear();
                 foreach (var (source, target) in project.PairNames)
