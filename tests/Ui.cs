@@ -13,13 +13,17 @@ namespace Tests
     /// <summary>Works the plug-in's windows as a user would.</summary>
     internal static class Ui
     {
-        /// <summary>Starts from no settings file in the plug-in's user folder, which is there.</summary>
+        /// <summary>Starts from no settings file and no temp folder in the plug-in's user folder, which is there.</summary>
         public static void ResetOptions()
         {
             Options.SetUserFolderByApp(Quest.Toad.Plugin.Plugin.ApplicationDataDirectory);
             Directory.CreateDirectory(Options.UserFolder);
             File.Delete(SettingsFile);
             Options.Cancel();
+            if (Directory.Exists(Options.Instance.TempFolder))
+            {
+                Directory.Delete(Options.Instance.TempFolder, true);
+            }
         }
 
         public static string SettingsFile
