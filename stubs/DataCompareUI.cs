@@ -199,7 +199,8 @@ namespace Quest.DataCompare.UI
 
         /// <summary>
         /// Compares each pair that needs it, reading at most rowLimit rows a side unless it is -1;
-        /// stops, with no results, when the progress is cancelled.
+        /// a pair with no mapped column gives no result, and its error goes to HandleException.
+        /// Stops, with no results, when the progress is cancelled.
         /// </summary>
         public void FillResultGrid(object sender, FillResultGridExArgs args, Parameters parameters, ArrayList tableFilter,
             bool a, int rowLimit)
@@ -211,7 +212,11 @@ namespace Quest.DataCompare.UI
                 {
                     return;
                 }
-                if (pair.NeedCompare)
+                if (pair.NeedCompare && pair.Columns.Count == 0)
+                {
+                    DataComparePanel.HandleException(sender, new InvalidDataException("No column of " + pair.Source.Name + " matches a column of " + pair.Target.Name + "."));
+                }
+                else if (pair.NeedCompare)
                 {
                     results.Add(pair.Compare(args.Project, rowLimit));
                 }
@@ -313,7 +318,7 @@ namespace Quest.DataCompare.UI
             }
         }
 
-        /// <summary>Compares the project, shows the rows of its first pair and raises StateChanged.</summary>
+        /// <summary>Compares the project, shows the rows of its first pair, if it was compared, and raises StateChanged.</summary>
         public void DoRefreshData(bool a, bool b, DataCompareProject project)
         {
             LinkParameters.Project = project;
@@ -328,6 +333,10 @@ namespace Quest.DataCompare.UI
         {
             m_results.Rows.Clear();
             m_results.Columns.Clear();
+            if (pair.DataDiff == null)
+            {
+                return;
+            }
             m_results.Columns.Add("Status", "Status");
             pair.Columns.ForEach(c => m_results.Columns.Add(c.Source.Name, c.Source.Name));
             var sets = new[]

@@ -47,6 +47,22 @@ namespace Tests
         }
 
         [Fact]
+        public void PairWithNoCommonColumnIsLoggedAndTheOtherPairsAreReported()
+        {
+            m_source.Execute("USE " + m_source.Name + "; CREATE TABLE orders (oid INT, item VARCHAR(20));");
+            string dcp = MariaDb.Dcp(Options.UserFolder, m_source.Name, m_target.Name, "<Pair Source=\"orders\" Target=\"people\"/><Pair Source=\"people\" Target=\"people\"/>");
+            using (var engine = new DataCompareEngine(dcp))
+            {
+                engine.Refresh();
+                Assert.Equal(new[]
+                {
+                    "Source: " + m_source.Name, "Target: " + m_target.Name, "people - people: source only 1, different 1, target only 1, equal 2"
+                }, engine.GenerateReport().Lines);
+            }
+            Assert.Contains("No column of orders matches a column of people.", File.ReadAllText(m_log));
+        }
+
+        [Fact]
         public void UnreachableDatabaseIsLoggedAndGivesNoReport()
         {
             using (var engine = new DataCompareEngine(MariaDb.Dcp(Options.UserFolder, m_source.Name, "dc_missing")))

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using DevExpress.XtraBars;
 using Quest.DataCompare.UI;
 using Quest.DataCompare.UI.ComparisonWizard;
 using Quest.Toad.DataCompareAndSync.Plugin;
@@ -42,13 +43,19 @@ namespace Tests
             get { return string.Join(" ", m_viewer.StatusBarItems.Select(i => i.Caption)); }
         }
 
-        /// <summary>A result file: a DataSet with its schema, whose table has the key column id.</summary>
+        /// <summary>A result file: a DataSet with its schema, whose table has the key column id and the column name.</summary>
         private string File(string name, params object[] rows)
+        {
+            return File(name, new[] { "id", "name" }, rows);
+        }
+
+        /// <summary>A result file whose table has the key column columns[0] and the column columns[1].</summary>
+        private string File(string name, string[] columns, params object[] rows)
         {
             var data = new DataSet();
             DataTable table = data.Tables.Add("T");
-            table.Columns.Add("id", typeof(int));
-            table.Columns.Add("name");
+            table.Columns.Add(columns[0], typeof(int));
+            table.Columns.Add(columns[1]);
             table.PrimaryKey = new[] { table.Columns[0] };
             for (int i = 0; i < rows.Length; i += 2)
             {
@@ -118,6 +125,19 @@ namespace Tests
                 form.Close();
             });
             Assert.Contains("source only 1, different 1, target only 1, equal 2", report);
+        }
+
+        [Fact]
+        public void FilesWithNoCommonColumnShowTheErrorAndNoRowsThenAGoodPairCompares()
+        {
+            string a = A(), c = File("c.xsd", new[] { "code", "label" }, 1, "x");
+            Assert.Equal(new[] { "No column of " + a + " matches a column of " + c + "." }, Drop(null, a, c));
+            Assert.All(m_viewer.StatusBarItems, i => Assert.Equal(BarItemVisibility.Never, i.Visibility));
+            Assert.Equal(0, Ui.All<DataGridView>(m_viewer).Single().Rows.Count);
+            Ui.Dialogs(() => m_viewer.Print(true), form => form.Close());
+
+            Drop(null, A(), B());
+            Assert.Equal("1 1 1 2", Counts);
         }
 
         [Fact]

@@ -13,9 +13,13 @@ namespace Tests
     /// <summary>Works the plug-in's windows as a user would.</summary>
     internal static class Ui
     {
-        /// <summary>Starts from no settings file and no temp folder in the plug-in's user folder, which is there.</summary>
+        /// <summary>
+        /// Starts from no settings file and no temp folder in the plug-in's user folder, which is
+        /// there, and with errors shown, not logged: a DataCompareEngine sets the logger for good.
+        /// </summary>
         public static void ResetOptions()
         {
+            Quest.DataCompare.PL.Settings.ExternalLogger = null;
             Options.SetUserFolderByApp(Quest.Toad.Plugin.Plugin.ApplicationDataDirectory);
             Directory.CreateDirectory(Options.UserFolder);
             File.Delete(SettingsFile);

@@ -60,11 +60,11 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
         /// </summary>
         public void StartLoad(ToadDataAdapter adapterA, CommandResult resultA, ToadDataAdapter adapterB, CommandResult resultB)
         {
-            TabA = Load(adapterA, resultA);
-            TabB = Load(adapterB, resultB);
+            TabA = LoadRows(adapterA, resultA);
+            TabB = LoadRows(adapterB, resultB);
         }
 
-        private static FastTable Load(ToadDataAdapter adapter, CommandResult result)
+        private static FastTable LoadRows(ToadDataAdapter adapter, CommandResult result)
         {
             if (adapter == null)
             {
