@@ -136,7 +136,7 @@ namespace Tests
             Assert.Equal(0, Ui.All<DataGridView>(m_viewer).Single().Rows.Count);
             Ui.Dialogs(() => m_viewer.Print(true), form => form.Close());
 
-            Drop(null, A(), B());
+            Drop(null, a, B());
             Assert.Equal("1 1 1 2", Counts);
         }
 
