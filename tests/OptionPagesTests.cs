@@ -111,6 +111,25 @@ namespace Tests
         }
 
         [Fact]
+        public void LocalStorageSyncSettingsAreWrittenBackOnSave()
+        {
+            Global.LicensedProviders.Add("Local Storage");
+            try
+            {
+                var page = new SyncAndCompareOptionsPage();
+                // The settings are loaded again while the page is open, as another page's failed save does.
+                Options.Cancel();
+                Ui.Edit(page, "LocalStorage: NStatements", "7");
+                page.SaveConfig();
+                Assert.Equal(7, Options.Instance.SynchSettingsLocalStorage.NStatements);
+            }
+            finally
+            {
+                Global.LicensedProviders.Clear();
+            }
+        }
+
+        [Fact]
         public void FailedSaveRollsBackAndReports()
         {
             EventHandler<Quest.DataCompare.UI.GeneralUI.OptionsEventArgs> fail = (sender, e) => throw new InvalidOperationException("listener failed");

@@ -256,8 +256,8 @@ namespace DataCompareAndSync.Plugin
                     // ID, with no separator added here.
                     DataKeeper.DeleteTemporaryFolder(Options.Instance.TempFolder + project.SessionID.ToString());
                 }
-                // Then clears the shared temp folder itself; the true flag is passed to
-                // DeleteTemporaryFolder.
+                // Then removes the shared temp folder itself; the true flag keeps it while another
+                // session's folder is left in it.
                 DataKeeper.DeleteTemporaryFolder(Options.Instance.TempFolder, true);
             }
             catch

@@ -452,6 +452,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
                         CompareTables(tableA, descA, tableB, descB);
                     }
                 }
+                dlg.Dispose();
             }
         }
 
@@ -522,7 +523,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
             // previous results and status bar unchanged.
             FormChooseColumns dlgColumn = new FormChooseColumns(objPair, LinkParameters, project);
             dlgColumn.StartPosition = FormStartPosition.Manual;
-            Point loc = Parent.PointToScreen(Parent.Location);
+            Point loc = Parent.PointToScreen(Point.Empty);
             dlgColumn.Left = loc.X + (Parent.Width - dlgColumn.Width) / 2;
             dlgColumn.Top = loc.Y + (Parent.Height - dlgColumn.Height) / 2;
             DialogResult res = dlgColumn.ShowDialog();
@@ -613,11 +614,17 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
         {
             if (e.Column == 0)
             {
-                e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(192, 255, 192)), e.CellBounds);
+                using (SolidBrush brush = new SolidBrush(Color.FromArgb(192, 255, 192)))
+                {
+                    e.Graphics.FillRectangle(brush, e.CellBounds);
+                }
             }
             else if (e.Column == layoutPanelFiles.ColumnCount - 1)
             {
-                e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(255, 192, 192)), e.CellBounds);
+                using (SolidBrush brush = new SolidBrush(Color.FromArgb(255, 192, 192)))
+                {
+                    e.Graphics.FillRectangle(brush, e.CellBounds);
+                }
             }
         }
 

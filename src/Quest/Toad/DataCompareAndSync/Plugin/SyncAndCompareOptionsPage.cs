@@ -140,6 +140,9 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
             if (Global.LicensedProviders.Contains("MySQL"))
                 Quest.DataCompare.UI.Options.Instance.SynchSettingsMySQL = this.m_mySqlPropertyGridRowController.Options;
 
+            if (Global.LicensedProviders.Contains("Local Storage"))
+                Quest.DataCompare.UI.Options.Instance.SynchSettingsLocalStorage = this.m_localStoragePropertyGridRowController.Options;
+
             if (Global.LicensedProviders.Contains("Sybase"))
                 Quest.DataCompare.UI.Options.Instance.SynchSettingsSybaseAse = this.m_sybaseAsePropertyGridRowController.Options;
         }

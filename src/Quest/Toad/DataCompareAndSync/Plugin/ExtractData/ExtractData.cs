@@ -207,8 +207,8 @@ namespace Quest.Toad.DataCompareAndSync.Plugin.ExtractData
                 ScriptKeeper keeper
                    = frm.Project.Wrapper.GenerateScript(m_stream, m_streamEncoding, m_bytesToLoad, true, taPairObject, m_synchOptions, new Quest.DataCompare.PL.Progress.CommandProgress());
                 DataKeeper.DeleteTemporaryFolder(Options.Instance.TempFolder + project.SessionID);
-                // This second call also clears the shared temporary root, beyond this session's
-                // folder.
+                // This second call removes the shared temporary root only when no other session's
+                // folder is left in it.
                 DataKeeper.DeleteTemporaryFolder(Options.Instance.TempFolder, true);
 
                 keeper.DeleteScriptFile(false, true);
