@@ -38,7 +38,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
 
         private DataCompareMain m_dcMain;
 
-        private Action<FastTable, string> m_openInNewDiffVewerHandler;
+        private Action<FastTable, string> m_openInNewDiffViewerHandler;
 
         private ManualResetEvent m_tabALoadedEvent;
         private ManualResetEvent m_tabBLoadedEvent;
@@ -161,7 +161,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
             m_dcMain.Init(GeneralUI.UsedBy.Plugin);
             m_dcMain.Dock = DockStyle.Fill;
             m_dcMain.DataCompareIntf.AddControlToComparisonPage(layoutPanelFiles);
-            m_dcMain.DataCompareIntf.SetDiffViewerCallbacks(Recompare, HadleDragEnter, HadleDragDrop);
+            m_dcMain.DataCompareIntf.SetDiffViewerCallbacks(Recompare, HandleDragEnter, HandleDragDrop);
             Controls.Add(m_dcMain);
 
             m_infoLabel = new LabelControl();
@@ -179,8 +179,8 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
             m_infoLabel.Anchor = AnchorStyles.None;
             m_infoLabel.BringToFront();
             m_infoLabel.AllowDrop = true;
-            m_infoLabel.DragEnter += HadleDragEnter;
-            m_infoLabel.DragDrop += HadleDragDrop;
+            m_infoLabel.DragEnter += HandleDragEnter;
+            m_infoLabel.DragDrop += HandleDragDrop;
 
             m_infoLabel2 = new LabelControl();
             m_infoLabel2.UseMnemonic = false;
@@ -193,8 +193,8 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
             m_infoLabel2.Anchor = AnchorStyles.None;
             m_infoLabel2.BringToFront();
             m_infoLabel2.AllowDrop = true;
-            m_infoLabel2.DragEnter += HadleDragEnter;
-            m_infoLabel2.DragDrop += HadleDragDrop;
+            m_infoLabel2.DragEnter += HandleDragEnter;
+            m_infoLabel2.DragDrop += HandleDragDrop;
 
             // The order of the items is relied on by LinkParameters_StateChanged. They stay hidden
             // until a compare produces results.
@@ -218,7 +218,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
 
         public void SetOpenInNewDiffViewerHandler(Action<FastTable, string> handler)
         {
-            m_openInNewDiffVewerHandler = handler;
+            m_openInNewDiffViewerHandler = handler;
         }
 
         public void SetRecentFilesList(MRUList list)
@@ -390,13 +390,13 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
         /// Runs when an adapter finishes. The connection is released before the event is set, so
         /// anything waiting on the event resumes only after the connection is returned.
         /// </summary>
-        private void DataLoaded(object sender, ManualResetEvent dataLoadedEnent)
+        private void DataLoaded(object sender, ManualResetEvent dataLoadedEvent)
         {
             var ta = (ToadDataAdapter)sender;
             IDbConnection conn = (IDbConnection)ta.Tag;
             ta.Connection.Release(conn);
 
-            dataLoadedEnent.Set();
+            dataLoadedEvent.Set();
         }
 
         /// <summary>
@@ -435,10 +435,10 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
                 {
                     if (dlg.New)
                     {
-                        if (m_openInNewDiffVewerHandler != null)
+                        if (m_openInNewDiffViewerHandler != null)
                         {
                             // When no handler has been set, choosing a new viewer does nothing.
-                            m_openInNewDiffVewerHandler(table, desc);
+                            m_openInNewDiffViewerHandler(table, desc);
                         }
                     }
                     else
@@ -630,7 +630,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
 
         #region Drag&Drop support
 
-        private void HadleDragEnter(object sender, DragEventArgs e)
+        private void HandleDragEnter(object sender, DragEventArgs e)
         {
             // Accepts either a Toad object list or files dropped from the shell. Any other data
             // leaves the effect unchanged, so the drop is refused.
@@ -640,7 +640,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
             }
         }
 
-        private void HadleDragDrop(object sender, DragEventArgs e)
+        private void HandleDragDrop(object sender, DragEventArgs e)
         {
             if (e.Data.GetDataPresent("x-application/toad-trl-list"))
             {
