@@ -105,13 +105,13 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
                     }
                 }
             }
-            catch (Exception eXmiReader)
+            catch (Exception ex)
             {
                 // Any failure while saving or notifying rolls back pending option changes before
                 // the error is reported.
                 Options.Cancel();
 
-                Quest.Toad.Plugin.Plugin.Exception( this, eXmiReader );
+                Quest.Toad.Plugin.Plugin.Exception( this, ex );
             }
 
             // This runs on both the success and the failure path.

@@ -27,12 +27,12 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
 
             // The page is built with arguments that mark it as shown from the options dialog and
             // ask it to refresh, so it loads the current stored values rather than a default set.
-            GeneralUI.OptionsEventArgs oploginArgs = new GeneralUI.OptionsEventArgs();
-            oploginArgs.UsedBy = GeneralUI.WhoUseIt.OptionShowed;
-            oploginArgs.NeedRefresh = true;
+            GeneralUI.OptionsEventArgs optionsArgs = new GeneralUI.OptionsEventArgs();
+            optionsArgs.UsedBy = GeneralUI.WhoUseIt.OptionShowed;
+            optionsArgs.NeedRefresh = true;
             // The page fills the whole control, so this wrapper only hosts it and adds nothing
             // visible of its own.
-            this.m_optionsGeneral = new GeneralPage(oploginArgs);
+            this.m_optionsGeneral = new GeneralPage(optionsArgs);
             this.m_optionsGeneral.Dock = DockStyle.Fill;
             this.Controls.Add(this.m_optionsGeneral);
 
@@ -68,13 +68,13 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
                     Options.RaiseOptionsChangedNotify(this, oe);
                 }
             }
-            catch (Exception eXmiReader)
+            catch (Exception ex)
             {
                 // Any failure while saving or notifying rolls back pending option changes before
                 // the error is reported, so a half-applied save is not kept.
                 Options.Cancel();
 
-                Quest.Toad.Plugin.Plugin.Exception( this, eXmiReader );
+                Quest.Toad.Plugin.Plugin.Exception( this, ex );
             }
 
             // This runs on both the success and the failure path, so the shared options are

@@ -19,7 +19,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
     public sealed partial class SyncAndCompareOptionsPage : BaseGeneralOptionsPage, IHelpContext
     {
         private readonly SynchOptionsPropertyGridRowController m_mssqlPropertyGridRowController;
-        private readonly SynchOptionsPropertyGridRowController m_oracleProperyGridRowController;
+        private readonly SynchOptionsPropertyGridRowController m_oraclePropertyGridRowController;
         private readonly SynchOptionsPropertyGridRowController m_db2PropertyGridRowController;
         private readonly SynchOptionsPropertyGridRowController m_mySqlPropertyGridRowController;
         private readonly SynchOptionsPropertyGridRowController m_sybaseAsePropertyGridRowController;
@@ -63,9 +63,9 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
 
             if (Global.LicensedProviders.Contains("Oracle"))
             {
-                this.m_oracleProperyGridRowController = PropertyGrid.AddRowController<SynchOptionsPropertyGridRowController>();
-                this.m_oracleProperyGridRowController.Options = Quest.DataCompare.UI.Options.Instance.SynchSettingsOracle;
-                this.m_oracleProperyGridRowController.SetRowParameters(ServerType.Oracle);
+                this.m_oraclePropertyGridRowController = PropertyGrid.AddRowController<SynchOptionsPropertyGridRowController>();
+                this.m_oraclePropertyGridRowController.Options = Quest.DataCompare.UI.Options.Instance.SynchSettingsOracle;
+                this.m_oraclePropertyGridRowController.SetRowParameters(ServerType.Oracle);
             }
 
             if (Global.LicensedProviders.Contains("DB2"))
@@ -132,7 +132,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin
                 Quest.DataCompare.UI.Options.Instance.SynchSettingsMSSQL = this.m_mssqlPropertyGridRowController.Options;
 
             if (Global.LicensedProviders.Contains("Oracle"))
-                Quest.DataCompare.UI.Options.Instance.SynchSettingsOracle = this.m_oracleProperyGridRowController.Options;
+                Quest.DataCompare.UI.Options.Instance.SynchSettingsOracle = this.m_oraclePropertyGridRowController.Options;
 
             if (Global.LicensedProviders.Contains("DB2"))
                 Quest.DataCompare.UI.Options.Instance.SynchSettingsDB2 = this.m_db2PropertyGridRowController.Options;
