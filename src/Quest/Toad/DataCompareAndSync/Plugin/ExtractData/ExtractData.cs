@@ -148,13 +148,13 @@ namespace Quest.Toad.DataCompareAndSync.Plugin.ExtractData
                 ParametersEventArgs args = new ParametersEventArgs();
                 args.HandlerManager = handlerManager;
                 args.HandlerConnect = handlerConnect;
-                Parameters frm = new Parameters(this, args, null);
+                Parameters linkParameters = new Parameters(this, args, null);
 
                 DataCompareProject project
                     = new DataCompareProject(handlerManager, m_connectParams.ServerType, m_connectParams.ServerType);
                 project.SourceServer.Connection.SetConnectionOptions(m_connectParams);
                 project.TargetServer.Connection.SetConnectionOptions(m_connectParams);
-                frm.Project = project;
+                linkParameters.Project = project;
 
                 Quest.DataCompare.UI.FillResultGridExArgs resArgs = new FillResultGridExArgs();
                 ArrayList tableFilter = new ArrayList();
@@ -182,7 +182,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin.ExtractData
 
                 // The row limit is passed here as well, so the data read is capped in the same way
                 // as the script.
-                frm.WizardLogics.FillResultGrid(this, resArgs, frm, tableFilter, true, m_rowLimit);
+                linkParameters.WizardLogics.FillResultGrid(this, resArgs, linkParameters, tableFilter, true, m_rowLimit);
 
                 m_progressCurrentStep = 2;
 
@@ -205,7 +205,7 @@ namespace Quest.Toad.DataCompareAndSync.Plugin.ExtractData
                 m_synchOptions.ScriptFilename = ResultFolder + Path.DirectorySeparatorChar + "ExtractData.tmp";
 
                 ScriptKeeper keeper
-                   = frm.Project.Wrapper.GenerateScript(m_stream, m_streamEncoding, m_bytesToLoad, true, taPairObject, m_synchOptions, new Quest.DataCompare.PL.Progress.CommandProgress());
+                   = linkParameters.Project.Wrapper.GenerateScript(m_stream, m_streamEncoding, m_bytesToLoad, true, taPairObject, m_synchOptions, new Quest.DataCompare.PL.Progress.CommandProgress());
                 DataKeeper.DeleteTemporaryFolder(Options.Instance.TempFolder + project.SessionID);
                 // This second call removes the shared temporary root only when no other session's
                 // folder is left in it.
